@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class PrefabFactory : MonoBehaviour
 {
+	// Slots in slicePrefabs that no other slice kind uses.
+	public enum SliceType { GRAVEYARD = 0, GRAVEYARD_FENCING = 1 }
+	
 	private static PrefabFactory _instance;
 	
 	public static PrefabFactory Instance { 

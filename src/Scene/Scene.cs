@@ -1,0 +1,68 @@
+using UnityEngine;
+
+/// <summary>
+/// The scene, built in code: what the Unity scene file and the prefab assets held. Every
+/// prefab is a blank placeholder (no art) carrying only the components and inspector values
+/// the scripts read; prefabs sit under an inactive holder, so they get no messages until
+/// Instantiate copies them into the scene. Each part of the game fills its own prefabs and
+/// objects in its own file.
+/// </summary>
+public static partial class Scene
+{
+	public static GameObject prefabs;
+	
+	// Prefabs one part makes and another part's prefabs hold.
+	public static GameObject campWallLaserPrefab;
+	public static GameObject turretPrefab;
+	
+	public static void Load() {
+		prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		
+		// TODO(level): GameData, GameServiceManager objects
+		PrefabFactory pf = new GameObject("PrefabFactory").AddComponent<PrefabFactory>();
+		
+		BuildEffectPrefabs(pf);
+		BuildEnemyPrefabs(pf);
+		BuildPlayerPrefabs(pf);
+		BuildMenuPrefabs(pf);
+		BuildLevelPrefabs(pf);
+		
+		PlaceEffects();
+		// TODO(level): MapGenerator
+		PlacePlayer();
+		// TODO(level): GameController, camera
+		PlaceMenus();
+	}
+	
+	static partial void BuildLevelPrefabs(PrefabFactory pf);
+	static partial void BuildEnemyPrefabs(PrefabFactory pf);
+	static partial void BuildPlayerPrefabs(PrefabFactory pf);
+	static partial void BuildEffectPrefabs(PrefabFactory pf);
+	static partial void BuildMenuPrefabs(PrefabFactory pf);
+	static partial void PlaceEffects();
+	static partial void PlacePlayer();
+	static partial void PlaceMenus();
+	
+	/// <summary>A blank prefab under the inactive holder.</summary>
+	public static GameObject Prefab(string name) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = prefabs.transform;
+		return go;
+	}
+	
+	public static GameObject Child(GameObject parent, string name) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+	
+	public static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger) {
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.center = center;
+		box.size = size;
+		box.isTrigger = trigger;
+		return box;
+	}
+}

@@ -1,0 +1,21 @@
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Loads the scene as the start does, on a fresh engine and a fresh save file.</summary>
+public static class Harness
+{
+	public static void Load(int seed = 1) {
+		Host.Reset();
+		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "hopper-tests-prefs.txt");
+		File.Delete(PlayerPrefs.FilePath);
+		PlayerPrefs.Reload();
+		Random.seed = seed;
+		Scene.Load();
+	}
+	
+	public static void Run(float seconds) {
+		Host.Run(seconds);
+	}
+}
