@@ -1,5 +1,7 @@
 using System.IO;
+using InControl;
 using UnityEngine;
+using UnityEngine.Cloud.Analytics;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -8,6 +10,9 @@ public static class Harness
 {
 	public static void Load(int seed = 1) {
 		Host.Reset();
+		InputManager.Reset();
+		UnityAnalytics.Reset();
+		GameServicesHost.Reset();
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "hopper-tests-prefs.txt");
 		File.Delete(PlayerPrefs.FilePath);
 		PlayerPrefs.Reload();

@@ -1,0 +1,331 @@
+// Stand-in for Unity's legacy animation: UnityEngine.Animation, AnimationState, AnimationClip,
+// AnimationEvent and WrapMode. Clips carry no curves: a playing clip is its time running, and the
+// functions of its events are called on the object when that time passes them.
+// Host: AnimationClip.length is settable (a clip's length comes from its curves in Unity).
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, ClampForever = 8 }
+
+	public sealed class AnimationEvent
+	{
+		public string functionName;
+		public float time;
+		public int intParameter;
+		public float floatParameter;
+		public string stringParameter = "";
+		public Object objectReferenceParameter;
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		[SerializeField] float clipLength;
+		[SerializeField] WrapMode clipWrapMode;
+		[SerializeField] List<AnimationEvent> clipEvents = new List<AnimationEvent>();
+
+		public float length { get { return clipLength; } set { clipLength = value; } }
+		public WrapMode wrapMode { get { return clipWrapMode; } set { clipWrapMode = value; } }
+
+		public AnimationEvent[] events
+		{
+			get { return clipEvents.ToArray(); }
+			set { clipEvents = new List<AnimationEvent>(value); }
+		}
+
+		public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
+	}
+
+	[System.Serializable]
+	public sealed class AnimationState
+	{
+		[SerializeField] AnimationClip stateClip;
+		[SerializeField] string stateName;
+		[SerializeField] float stateTime;
+		[SerializeField] float stateSpeed = 1f;
+		[SerializeField] bool stateEnabled;
+		[SerializeField] WrapMode stateWrapMode;
+		internal bool fresh;
+
+		AnimationState() { }
+
+		public AnimationState(AnimationClip clip, string name)
+		{
+			stateClip = clip;
+			stateName = name;
+		}
+
+		public AnimationClip clip { get { return stateClip; } }
+		public string name { get { return stateName; } }
+		public float length { get { return stateClip != null ? stateClip.length : 0f; } }
+		public float speed { get { return stateSpeed; } set { stateSpeed = value; } }
+		// Unless set here, the clip's.
+		public WrapMode wrapMode
+		{
+			get { return stateWrapMode != WrapMode.Default || stateClip == null ? stateWrapMode : stateClip.wrapMode; }
+			set { stateWrapMode = value; }
+		}
+
+		// Setting the time makes events at exactly that time fire on the next step.
+		public float time { get { return stateTime; } set { stateTime = value; fresh = true; } }
+
+		// An enabled state is playing.
+		public bool enabled
+		{
+			get { return stateEnabled; }
+			set { if (value && !stateEnabled) fresh = true; stateEnabled = value; }
+		}
+	}
+
+	public sealed class Animation : Behaviour, IEnumerable
+	{
+		[SerializeField] AnimationClip defaultClip;
+		[SerializeField] bool autoPlay = true;
+		[SerializeField] WrapMode animWrapMode;
+		[SerializeField] List<AnimationState> states = new List<AnimationState>();
+		bool autoPlayed;
+
+		// The clip Play() plays; setting it also adds it under its name.
+		public AnimationClip clip
+		{
+			get { return defaultClip; }
+			set
+			{
+				defaultClip = value;
+				if (value != null && this[value.name] == null) AddClip(value, value.name);
+			}
+		}
+
+		// Plays the default clip when the component is enabled.
+		public bool playAutomatically { get { return autoPlay; } set { autoPlay = value; } }
+
+		// Used by states whose clip has WrapMode.Default; Default here means Once.
+		public WrapMode wrapMode { get { return animWrapMode; } set { animWrapMode = value; } }
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			AnimationState old = this[newName];
+			if (old != null) states.Remove(old);
+			states.Add(new AnimationState(clip, newName));
+		}
+
+		public AnimationClip GetClip(string name)
+		{
+			AnimationState s = this[name];
+			return s != null ? s.clip : null;
+		}
+
+		// null for an unknown name.
+		public AnimationState this[string name]
+		{
+			get
+			{
+				foreach (AnimationState s in states)
+					if (s.name == name) return s;
+				return null;
+			}
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (AnimationState s in states)
+					if (s.enabled) return true;
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name)
+		{
+			AnimationState s = this[name];
+			return s != null && s.enabled;
+		}
+
+		public bool Play()
+		{
+			return defaultClip != null && Play(FindStateOf(defaultClip));
+		}
+
+		// Stops the other clips; a clip already playing keeps its time, and a stopped one starts from
+		// the time it holds (0 unless set).
+		public bool Play(string animation)
+		{
+			return Play(this[animation]);
+		}
+
+		bool Play(AnimationState state)
+		{
+			if (state == null) return false;
+			foreach (AnimationState s in states)
+				if (s != state) StopState(s);
+			state.enabled = true;
+			return true;
+		}
+
+		AnimationState FindStateOf(AnimationClip c)
+		{
+			AnimationState byName = this[c.name];
+			if (byName != null && byName.clip == c) return byName;
+			foreach (AnimationState s in states)
+				if (s.clip == c) return s;
+			return null;
+		}
+
+		// Stopping rewinds.
+		public void Stop()
+		{
+			foreach (AnimationState s in states) StopState(s);
+		}
+
+		public void Stop(string name)
+		{
+			AnimationState s = this[name];
+			if (s != null) StopState(s);
+		}
+
+		static void StopState(AnimationState s)
+		{
+			s.enabled = false;
+			s.time = 0f;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return new List<AnimationState>(states).GetEnumerator();
+		}
+
+		void OnEnable()
+		{
+			if (autoPlay && defaultClip != null)
+			{
+				Play();
+				autoPlayed = true;
+			}
+		}
+
+		// Clips given after the component was enabled (AddComponent on an active object) start here.
+		void Start()
+		{
+			if (autoPlay && !autoPlayed && defaultClip != null && !isPlaying) Play();
+		}
+
+		// Clips advance after the scripts' Update and coroutines, as Unity evaluates animation then.
+		void LateUpdate()
+		{
+			float dt = Time.deltaTime;
+			foreach (AnimationState s in new List<AnimationState>(states))
+			{
+				if (s.enabled) Advance(s, dt);
+			}
+		}
+
+		WrapMode ModeOf(AnimationState s)
+		{
+			WrapMode m = s.wrapMode != WrapMode.Default ? s.wrapMode : animWrapMode;
+			return m == WrapMode.Default ? WrapMode.Once : m;
+		}
+
+		void Advance(AnimationState s, float dt)
+		{
+			float len = s.length;
+			float from = s.time;
+			float to = from + dt * s.speed;
+			bool inclusive = s.fresh;
+			s.fresh = false;
+			WrapMode mode = ModeOf(s);
+			var fired = new List<AnimationEvent>();
+
+			if (mode == WrapMode.Loop && len > 0f)
+			{
+				if (to >= from)
+				{
+					while (to > len)
+					{
+						Collect(s.clip, from, len, inclusive, fired);
+						from = 0f; to -= len; inclusive = true;
+					}
+				}
+				else
+				{
+					while (to < 0f)
+					{
+						Collect(s.clip, from, 0f, inclusive, fired);
+						from = len; to += len; inclusive = true;
+					}
+				}
+				Collect(s.clip, from, to, inclusive, fired);
+				SetTime(s, to);
+			}
+			else
+			{
+				bool ended = to >= from ? to >= len : to <= 0f;
+				float end = Mathf.Clamp(to, 0f, len);
+				Collect(s.clip, from, end, inclusive, fired);
+				if (ended && mode != WrapMode.ClampForever) StopState(s);
+				else SetTime(s, end);
+			}
+
+			foreach (AnimationEvent e in fired) Fire(e);
+		}
+
+		static void SetTime(AnimationState s, float t)
+		{
+			bool f = s.fresh;
+			s.time = t;
+			s.fresh = f;
+		}
+
+		// Events passed going from 'from' to 'to' (either direction), in the order passed. The start
+		// counts only when inclusive, the end always.
+		static void Collect(AnimationClip clip, float from, float to, bool inclusive, List<AnimationEvent> into)
+		{
+			if (clip == null) return;
+			var hits = new List<AnimationEvent>();
+			foreach (AnimationEvent e in clip.events)
+			{
+				bool hit = to >= from
+					? (e.time > from || (inclusive && e.time == from)) && e.time <= to
+					: (e.time < from || (inclusive && e.time == from)) && e.time >= to;
+				if (hit) hits.Add(e);
+			}
+			hits.Sort((a, b) => to >= from ? a.time.CompareTo(b.time) : b.time.CompareTo(a.time));
+			into.AddRange(hits);
+		}
+
+		// The argument is the one the receiving method takes: none, int, float, string, an Object,
+		// or the event itself.
+		void Fire(AnimationEvent e)
+		{
+			if (this == null || string.IsNullOrEmpty(e.functionName)) return;
+			object arg = null;
+			System.Type p = ParameterTypeOf(e.functionName);
+			if (p == typeof(int)) arg = e.intParameter;
+			else if (p == typeof(float)) arg = e.floatParameter;
+			else if (p == typeof(string)) arg = e.stringParameter;
+			else if (p == typeof(AnimationEvent)) arg = e;
+			else if (p != null && typeof(Object).IsAssignableFrom(p)) arg = e.objectReferenceParameter;
+			gameObject.SendMessage(e.functionName, arg);
+		}
+
+		System.Type ParameterTypeOf(string functionName)
+		{
+			foreach (Component c in gameObject.GetComponents<Component>())
+			{
+				for (System.Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+				{
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (m.Name != functionName) continue;
+						ParameterInfo[] ps = m.GetParameters();
+						if (ps.Length == 1) return ps[0].ParameterType;
+						if (ps.Length == 0) return null;
+					}
+				}
+			}
+			return null;
+		}
+	}
+}
