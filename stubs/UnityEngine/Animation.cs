@@ -1,7 +1,9 @@
 // Stand-in for Unity's legacy animation: UnityEngine.Animation, AnimationState, AnimationClip,
 // AnimationEvent and WrapMode. Clips carry no curves: a playing clip is its time running, and the
 // functions of its events are called on the object when that time passes them.
-// Host: AnimationClip.length is settable (a clip's length comes from its curves in Unity).
+// Clips advance in a private LateUpdate (after the scripts' Update and coroutines, where Unity
+// evaluates animation); events go through GameObject.SendMessage with the argument the receiving
+// method takes. Host: AnimationClip.length is settable (a clip's length comes from its curves in Unity).
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -212,7 +214,6 @@ namespace UnityEngine
 			if (autoPlay && !autoPlayed && defaultClip != null && !isPlaying) Play();
 		}
 
-		// Clips advance after the scripts' Update and coroutines, as Unity evaluates animation then.
 		void LateUpdate()
 		{
 			float dt = Time.deltaTime;
