@@ -19,7 +19,9 @@ public static partial class Scene
 		prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
 		
-		// TODO(level): GameData, GameServiceManager objects
+		// The save data and the score service come first: the map and the rows read them.
+		new GameObject("GameData").AddComponent<GameData>();
+		new GameObject("GameServiceManager").AddComponent<GameServiceManager>();
 		PrefabFactory pf = new GameObject("PrefabFactory").AddComponent<PrefabFactory>();
 		
 		BuildEffectPrefabs(pf);
@@ -29,10 +31,29 @@ public static partial class Scene
 		BuildLevelPrefabs(pf);
 		
 		PlaceEffects();
-		// TODO(level): MapGenerator
+		MapGenerator mapGenerator = new GameObject("MapGenerator").AddComponent<MapGenerator>();
+		mapGenerator.forceTutorial = false;
 		PlacePlayer();
-		// TODO(level): GameController, camera
+		// The controller starts the map in its Start, after GameData's Start has loaded the save.
+		new GameObject("GameController").AddComponent<GameController>();
+		PlaceCamera();
 		PlaceMenus();
+	}
+	
+	/// <summary>
+	/// An orthographic camera looking down on the board from behind the player's row.
+	/// </summary>
+	static void PlaceCamera() {
+		GameObject cam = new GameObject("Main Camera");
+		cam.transform.position = new Vector3(4.5f, 10f, -6f);
+		cam.transform.rotation = Quaternion.Euler(55f, 0f, 0f);
+		Camera camera = cam.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 5f;
+		cam.AddComponent<GameCamera>();
+		CameraFollow follow = cam.AddComponent<CameraFollow>();
+		follow.offset = new Vector3(0f, 10f, -6f);
+		follow.followSpeed = 3f;
 	}
 	
 	static partial void BuildLevelPrefabs(PrefabFactory pf);
@@ -56,6 +77,13 @@ public static partial class Scene
 		go.transform.parent = parent.transform;
 		go.transform.localPosition = Vector3.zero;
 		return go;
+	}
+	
+	/// <summary>A blank sound of the given name.</summary>
+	public static AudioClip Clip(string name) {
+		AudioClip clip = new AudioClip();
+		clip.name = name;
+		return clip;
 	}
 	
 	public static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger) {
