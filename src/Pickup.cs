@@ -117,6 +117,7 @@ public class Pickup : MonoBehaviour {
 
 		} else if (pickupType == PickupType.Coin) {
 			SoundsManager.PlaySound(SoundType.COIN, 0.25f);
+			GameData.AddCoins(1);
 			Destroy(gameObject);
 		} else {
 			// Upgrade levels add to the authored duration: level 2 with increasePerUpgrade 3 adds

@@ -29,6 +29,10 @@ public class Weapon : MonoBehaviour
 
     public void StartHolding( MainPlayer p )
     {
+        // The model goes into the player's hand: Attack fires from its muzzle and Discard throws it.
+        GameObject model = Instantiate( playerWeaponObject, p.HandTransform().position, p.HandTransform().rotation ) as GameObject;
+        model.transform.parent = p.HandTransform();
+        playerWeaponModel = model.GetComponent<PlayerWeaponModel>();
     }
 
     public void Discard()

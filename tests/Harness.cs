@@ -17,6 +17,8 @@ public static class Harness
 		File.Delete(PlayerPrefs.FilePath);
 		PlayerPrefs.Reload();
 		Random.seed = seed;
+		// A new launch starts running; one test's pause must not carry into the next.
+		GameData.gameState = GameState.RUN;
 		Scene.Load();
 	}
 	
