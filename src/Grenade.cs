@@ -5,8 +5,9 @@ public class Grenade : Gibs {
 
 	public GameObject explosionEffect;
 
-	// Use this for initialization
-	void Start () {
+	// The countdown starts with the ttl destroy that Gibs.Awake sets, so the blast comes first.
+	protected override void Awake () {
+		base.Awake();
 		StartCoroutine(WaitThenExplode(ttl));
 
 	}

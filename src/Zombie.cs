@@ -30,8 +30,9 @@ public class Zombie : Enemy
 
     public static Enemy CreateScoreZombie( Slice slice, int x, GameServiceManager.TopScore ts )
     {
-       
-        return Gunner.Create( slice, x );
+        Zombie zombie = Gunner.Create( slice, x );
+        zombie.isScoreZombie = true;
+        return zombie;
     }
     #endregion
 

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// The zombie that Zombie.Create places half the time, and every score zombie. It hunts and
+/// loses its arms like any zombie; it has its own Create so Gunner.Create never reaches
+/// Zombie.Create.
+/// </summary>
+public class Gunner : Zombie
+{
+	public static Gunner Create(Slice slice, int x) {
+		GameObject prefab = PrefabFactory.Instance.CreateGunner();
+		
+		Gunner gunner = prefab.GetComponent<Gunner>();
+		
+		gunner.transform.position = new Vector3(x, slice.SurfaceHeight(), slice.Index());
+		gunner.groundPosition = gunner.transform.position;
+		gunner.groundTarget = gunner.groundPosition;
+		
+		gunner.slice = slice;
+		gunner.targetSlice = slice;
+		slice.AddEnemy(gunner);
+		slice.Claim(x);
+		gunner.curClaim = x;
+		
+		return gunner;
+	}
+}
