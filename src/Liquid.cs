@@ -26,9 +26,7 @@ public class Liquid : Slice
 	/// array leaves the remaining columns closed.
 	/// </summary>
 	protected void CopyTraversability(bool[] previousTraversability) {
-		for (int i = 0; i < traversability.Length && i < previousTraversability.Length; i++) {
-			traversability[i] = previousTraversability[i];
-		}
+		SetTraversability(previousTraversability);
 	}
 	
 	/// <summary>

@@ -80,6 +80,15 @@ public static partial class Scene
 	}
 	
 	/// <summary>A blank sound of the given name.</summary>
+	/// <summary>A named clip of the given length, added to anim.</summary>
+	public static AnimationClip AnimClip(Animation anim, string name, float length) {
+		AnimationClip clip = new AnimationClip();
+		clip.name = name;
+		clip.length = length;
+		anim.AddClip(clip, name);
+		return clip;
+	}
+	
 	public static AudioClip Clip(string name) {
 		AudioClip clip = new AudioClip();
 		clip.name = name;

@@ -32,7 +32,7 @@ public static partial class Scene
 		Box(tireGib, Vector3.zero, new Vector3(0.3f, 0.3f, 0.1f), false);
 		tireGib.AddComponent<Rigidbody>();
 		AudioSource bounce = tireGib.AddComponent<AudioSource>();
-		bounce.clip = EffectClip("TireBounce");
+		bounce.clip = Clip("TireBounce");
 		bounce.playOnAwake = false;
 		tireGib.AddComponent<Gibs>();
 		
@@ -51,7 +51,7 @@ public static partial class Scene
 			GameObject car = Prefab("RegularCar" + i);
 			RegularCar rc = car.AddComponent<RegularCar>();
 			EffectCar(car, rc, tireGib, carExplosion);
-			rc.honkSounds = new AudioClip[] { EffectClip("Honk" + i) };
+			rc.honkSounds = new AudioClip[] { Clip("Honk" + i) };
 			pf.regularVehiclePrefabs[i] = car;
 		}
 		
@@ -142,7 +142,7 @@ public static partial class Scene
 		SoundsManager sm = sounds.AddComponent<SoundsManager>();
 		sm.clips = new AudioClip[System.Enum.GetValues(typeof(SoundType)).Length];
 		for (int i = 0; i < sm.clips.Length; i++) {
-			sm.clips[i] = EffectClip(((SoundType)i).ToString());
+			sm.clips[i] = Clip(((SoundType)i).ToString());
 		}
 	}
 	
@@ -164,7 +164,7 @@ public static partial class Scene
 		Box(go, new Vector3(shift, 0.5f, 0f), new Vector3(width - 2f, 1f, 0.5f), false);
 		Pole pole = go.AddComponent<Pole>();
 		pole.sparkAudioSource = go.AddComponent<AudioSource>();
-		pole.sparkAudioSource.clip = EffectClip("Spark");
+		pole.sparkAudioSource.clip = Clip("Spark");
 		pole.sparkAudioSource.playOnAwake = false;
 		pole.sparkParticles = EffectParticles(go, "Sparks", false);
 		pole.shockParticles = EffectParticles(go, "Shock", false);
@@ -173,7 +173,7 @@ public static partial class Scene
 		pole.damageBox = Box(damage, new Vector3(shift, 0.5f, 0f), new Vector3(width, 1f, 0.8f), true);
 		damage.AddComponent<Shocker>();
 		pole.shockAudioSource = damage.AddComponent<AudioSource>();
-		pole.shockAudioSource.clip = EffectClip("Shock");
+		pole.shockAudioSource.clip = Clip("Shock");
 		pole.shockAudioSource.playOnAwake = false;
 		pole.shockLight = damage.AddComponent<Light>();
 		return go;
@@ -186,11 +186,5 @@ public static partial class Scene
 		ParticleFix fix = go.AddComponent<ParticleFix>();
 		fix.playOnAwake = playOnAwake;
 		return fix;
-	}
-	
-	static AudioClip EffectClip(string name) {
-		AudioClip clip = new AudioClip();
-		clip.name = name;
-		return clip;
 	}
 }

@@ -45,14 +45,6 @@ public static partial class Scene
 		harm.damageAudio = Clip("zombieBite");
 	}
 	
-	static AnimationClip AnimClip(Animation anim, string name, float length) {
-		AnimationClip clip = new AnimationClip();
-		clip.name = name;
-		clip.length = length;
-		anim.AddClip(clip, name);
-		return clip;
-	}
-	
 	static AnimationEvent AnimEvent(AnimationClip clip, float time, string function) {
 		AnimationEvent e = new AnimationEvent();
 		e.time = time;

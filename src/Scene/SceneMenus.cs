@@ -25,13 +25,9 @@ public static partial class Scene
 		go.AddComponent<AudioSource>();
 		
 		GameObject model = Child(go, "Model");
-		AnimationClip hop = new AnimationClip();
-		hop.name = "Hop";
-		hop.length = 0.25f;
 		c.hopAnimation = model.AddComponent<Animation>();
-		c.hopAnimation.AddClip(hop, hop.name);
-		c.hopAnimation.clip = hop;
-		c.hopAnimationName = hop.name;
+		c.hopAnimation.clip = AnimClip(c.hopAnimation, "Hop", 0.25f);
+		c.hopAnimationName = "Hop";
 		
 		c.body = Child(model, "Body");
 		c.body.AddComponent<MeshRenderer>();

@@ -55,11 +55,7 @@ public static partial class Scene
 		GameObject hearts = Child(hud, "Hearts");
 		GameObject blood = Child(hearts, "Blood");
 		Animation bleed = blood.AddComponent<Animation>();
-		AnimationClip clip = new AnimationClip();
-		clip.name = "Bleed";
-		clip.length = 0.5f;
-		bleed.AddClip(clip, clip.name);
-		bleed.clip = clip;
+		bleed.clip = AnimClip(bleed, "Bleed", 0.5f);
 		HeartScript heartScript = hearts.AddComponent<HeartScript>();
 		heartScript.heart1 = Child(hearts, "Heart1");
 		heartScript.heart2 = Child(hearts, "Heart2");
