@@ -58,7 +58,7 @@ public class GooglePlayManager
 	{
 		if (player == null || !GameServicesHost.HasBoard(leaderboardId) || maxResults < 1) {
 			Debug.Log("GooglePlayManager: score request for " + leaderboardId + " failed");
-			Dispatch(scoreRequestReceived, new ISN_Result(false));
+			Dispatch(scoreRequestReceived, new ISN_Result());
 			return;
 		}
 
@@ -82,7 +82,7 @@ public class GooglePlayManager
 
 		loadedBoards[leaderboardId] = new GPLeaderBoard(timeSpan, collection, mine, scores);
 		Debug.Log("GooglePlayManager: loaded " + scores.Count + " scores of " + leaderboardId);
-		Dispatch(scoreRequestReceived, new ISN_Result(true));
+		Dispatch(scoreRequestReceived, new ISN_Result());
 	}
 
 	// Keeps the profile object already handed out, so a picture it loaded stays with it.
@@ -144,15 +144,4 @@ public class GooglePlayManager
 // Stand-in for the plugin's ISN_Result: the outcome handed to a service event's handlers.
 public class ISN_Result
 {
-	readonly bool succeeded;
-
-	internal ISN_Result(bool succeeded)
-	{
-		this.succeeded = succeeded;
-	}
-
-	public bool IsSucceeded
-	{
-		get { return succeeded; }
-	}
 }

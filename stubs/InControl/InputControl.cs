@@ -30,11 +30,6 @@ namespace InControl
 			get { return isPressed; }
 		}
 
-		internal float Value
-		{
-			get { return value; }
-		}
-
 		// Called once per frame by the device: the fed value becomes the current state.
 		internal void Update()
 		{

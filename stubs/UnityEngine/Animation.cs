@@ -10,7 +10,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
 	public sealed class AnimationEvent
 	{
@@ -85,7 +85,6 @@ namespace UnityEngine
 	{
 		[SerializeField] AnimationClip defaultClip;
 		[SerializeField] bool autoPlay = true;
-		[SerializeField] WrapMode animWrapMode;
 		[SerializeField] List<AnimationState> states = new List<AnimationState>();
 		bool autoPlayed;
 
@@ -102,9 +101,6 @@ namespace UnityEngine
 
 		// Plays the default clip when the component is enabled.
 		public bool playAutomatically { get { return autoPlay; } set { autoPlay = value; } }
-
-		// Used by states whose clip has WrapMode.Default; Default here means Once.
-		public WrapMode wrapMode { get { return animWrapMode; } set { animWrapMode = value; } }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -140,12 +136,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
-		}
-
 		public bool Play()
 		{
 			return defaultClip != null && Play(FindStateOf(defaultClip));
@@ -177,17 +167,6 @@ namespace UnityEngine
 		}
 
 		// Stopping rewinds.
-		public void Stop()
-		{
-			foreach (AnimationState s in states) StopState(s);
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null) StopState(s);
-		}
-
 		static void StopState(AnimationState s)
 		{
 			s.enabled = false;
@@ -223,9 +202,10 @@ namespace UnityEngine
 			}
 		}
 
+		// A state whose clip has WrapMode.Default plays once.
 		WrapMode ModeOf(AnimationState s)
 		{
-			WrapMode m = s.wrapMode != WrapMode.Default ? s.wrapMode : animWrapMode;
+			WrapMode m = s.wrapMode;
 			return m == WrapMode.Default ? WrapMode.Once : m;
 		}
 

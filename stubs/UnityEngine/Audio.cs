@@ -40,7 +40,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing && !paused; } }
 
 		// Seconds into the current clip.
-		public float time { get { return playTime; } set { playTime = value; } }
 
 		// A disabled source, or one on an inactive object, plays nothing.
 		bool CanPlay()
@@ -93,7 +92,7 @@ namespace UnityEngine
 			if (playTime >= sourceClip.length)
 			{
 				if (!sourceLoop) Stop();
-				else playTime = sourceClip.length > 0f ? Mathf.Repeat(playTime, sourceClip.length) : 0f;
+				else playTime = sourceClip.length > 0f ? playTime % sourceClip.length : 0f;
 			}
 		}
 	}

@@ -19,7 +19,5 @@ namespace UnityEngine
 					Host.Call(this, value ? "OnEnable" : "OnDisable", null, false);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return en && go.activeInHierarchy; } }
 	}
 }

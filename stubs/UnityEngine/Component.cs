@@ -1,7 +1,5 @@
 // Stand-in for Unity's UnityEngine.Component: a part of a GameObject, with the Unity 4 shortcut
 // properties and the GetComponent family forwarded to its GameObject.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -15,24 +13,10 @@ namespace UnityEngine
 		internal override string GetName() { return go != null ? go.name : base.GetName(); }
 		internal override void SetName(string value) { if (go != null) go.name = value; else base.SetName(value); }
 
-		public string tag
-		{
-			get { return go.tag; }
-			set { go.tag = value; }
-		}
-
-		public bool CompareTag(string tag) { return go.tag == tag; }
-
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type type) { return go.GetComponentInParent(type); }
 
 		// Unity 4 shortcuts: the component of that type on the same object, or null.
 		public AudioSource audio { get { return go.GetComponent<AudioSource>(); } }
@@ -43,7 +27,5 @@ namespace UnityEngine
 		public Camera camera { get { return go.GetComponent<Camera>(); } }
 		public Collider collider { get { return go.GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return go.GetComponent<Rigidbody>(); } }
-
-		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
 	}
 }

@@ -14,15 +14,7 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, typeof(Transform)) { }
-
-		public GameObject(string name, params Type[] components) : this(name, typeof(Transform))
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
 
 		internal GameObject(string name, Type transformType)
 		{
@@ -34,7 +26,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return active; } }
 
@@ -53,8 +44,6 @@ namespace UnityEngine
 			active = value;
 			Host.ActivityChanged(this, was);
 		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -84,14 +73,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c))
-					return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> found = new List<T>();
@@ -101,21 +82,10 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return GetComponents<Component>().FindAll(type);
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			Component[] all = GetComponentsInChildren(type);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		/// <summary>This object and its descendants, depth first; inactive objects (and what is below
@@ -125,11 +95,6 @@ namespace UnityEngine
 			List<T> found = new List<T>();
 			Collect(this, includeInactive, found);
 			return found.ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return GetComponentsInChildren<Component>(includeInactive).FindAll(type);
 		}
 
 		static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
@@ -155,26 +120,8 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = tr; t != null; t = t.parentT)
-			{
-				Component c = t.go.GetComponent(type);
-				if (c != null)
-					return c;
-			}
-			return null;
-		}
-
-		// Unity 4 shortcuts: the component of that type, or null.
+		// Unity 4 shortcut: the component of that type, or null.
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		/// <summary>Calls the named method on every script of this (active) object, enabled or not,
 		/// passing value when the method takes a parameter; logs an error if none has it.</summary>
@@ -188,14 +135,6 @@ namespace UnityEngine
 					received = true;
 			if (!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
-		}
-	}
-
-	static class ComponentArrays
-	{
-		internal static Component[] FindAll(this Component[] all, Type type)
-		{
-			return Array.FindAll(all, c => type.IsInstanceOfType(c));
 		}
 	}
 }

@@ -224,7 +224,7 @@ namespace UnityEngine
 				if (c.awoken && IsEnabled(c) && !c.destroyed)
 					Call(c, "OnDisable", null, false);
 				if (c is MonoBehaviour mb)
-					StopCoroutines(mb, null);
+					StopCoroutines(mb);
 			}
 			foreach (Transform child in go.tr.children.ToArray())
 				if (child.go.active)
@@ -309,7 +309,7 @@ namespace UnityEngine
 				Call(c, "OnDestroy", null, false);
 			}
 			if (c is MonoBehaviour mb)
-				StopCoroutines(mb, null);
+				StopCoroutines(mb);
 			c.destroyed = true;
 		}
 
@@ -323,11 +323,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		/// <summary>Stops one coroutine of the owner, or all of them when routine is null.</summary>
-		internal static void StopCoroutines(MonoBehaviour owner, Coroutine routine)
+		/// <summary>Stops every coroutine of the owner.</summary>
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
-				if (co.owner == (object)owner && (routine == null || co == routine))
+				if (co.owner == (object)owner)
 					co.done = true;
 			coroutines.RemoveAll(co => co.done);
 		}

@@ -51,9 +51,6 @@ namespace UnityEngine
 
 		public static float Sin(float f) { return (float)System.Math.Sin(f); }
 
-		// Loops t so it is never larger than length and never smaller than 0.
-		public static float Repeat(float t, float length) { return Clamp(t - (float)System.Math.Floor(t / length) * length, 0f, length); }
-
 		// Smooth 2D gradient noise in roughly 0..1 (own lattice-gradient implementation).
 		public static float PerlinNoise(float x, float y)
 		{

@@ -24,8 +24,6 @@ namespace UnityEngine
 			return Host.StartCoroutine(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
 		/// <summary>Starts the named IEnumerator method of this script (private ones of base classes
 		/// included), passing value when it takes a parameter.</summary>
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -39,9 +37,5 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
 			return StartCoroutine((IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null));
 		}
-
-		public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, routine); }
-
-		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 	}
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return objectName; }
 		internal virtual void SetName(string value) { objectName = value; }
 
-		public int GetInstanceID() { return id; }
-
 		/// <summary>A destroyed object equals null, as in Unity.</summary>
 		public static bool operator ==(Object a, Object b)
 		{
@@ -71,12 +69,6 @@ namespace UnityEngine
 				Host.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj != null)
-				Host.DestroyNow(obj);
-		}
-
 		/// <summary>The game never loads another scene, so every object already survives; kept for the callers.</summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -98,11 +90,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>Every component (or GameObject) of the type on active objects.</summary>
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(Host.FindAll(type)).ToArray();
-		}
-
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			List<T> found = new List<T>();

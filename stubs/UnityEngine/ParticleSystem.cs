@@ -116,28 +116,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Pause() { Pause(true); }
-
-		public void Pause(bool withChildren)
-		{
-			foreach (ParticleSystem p in Targets(withChildren))
-			{
-				p.Sync();
-				if (p.playing) p.paused = true;
-			}
-		}
-
-		public void Clear() { Clear(true); }
-
-		public void Clear(bool withChildren)
-		{
-			foreach (ParticleSystem p in Targets(withChildren))
-			{
-				p.Sync();
-				p.Particles.Clear();
-			}
-		}
-
 		// Fast-forwards t seconds of playing (from the start with restart, clearing old particles) and
 		// leaves the system paused.
 		public void Simulate(float t, bool withChildren = true, bool restart = true)

@@ -8,8 +8,6 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = ~0;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
@@ -37,10 +35,6 @@ namespace UnityEngine
 			return ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 		}
 
-		public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out RaycastHit hit, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out RaycastHit hit, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
-
 		/// <summary>True if an enabled collider on a layer of the mask lies on the segment (triggers
 		/// included; a box the segment starts inside is not hit); hitInfo is the nearest hit.</summary>
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
@@ -56,18 +50,13 @@ namespace UnityEngine
 			{
 				if (Inside(start, b.min, b.max))
 					continue;
-				if (RayBox(start, dir, length, b.min, b.max, out float t, out Vector3 normal) && (!any || t < hitInfo.distance))
+				if (RayBox(start, dir, length, b.min, b.max, out float t) && (!any || t < hitInfo.distance))
 				{
-					hitInfo = new RaycastHit { hitCollider = b.c, point = start + dir * t, normal = normal, distance = t };
+					hitInfo = new RaycastHit { hitCollider = b.c, point = start + dir * t, distance = t };
 					any = true;
 				}
 			}
 			return any;
-		}
-
-		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity)
-		{
-			return SphereCastAll(origin, radius, direction, maxDistance, DefaultRaycastLayers);
 		}
 
 		/// <summary>Every enabled collider on the mask's layers that a sphere moved from origin along
@@ -82,16 +71,12 @@ namespace UnityEngine
 			{
 				Vector3 min = b.min - r, max = b.max + r;
 				float t;
-				Vector3 normal;
 				if (Inside(origin, min, max))
-				{
 					t = 0f;
-					normal = -dir;
-				}
-				else if (dir == Vector3.zero || !RayBox(origin, dir, maxDistance, min, max, out t, out normal))
+				else if (dir == Vector3.zero || !RayBox(origin, dir, maxDistance, min, max, out t))
 					continue;
 				Vector3 p = Vector3.Max(b.min, Vector3.Min(b.max, origin + dir * t));
-				hits.Add(new RaycastHit { hitCollider = b.c, point = p, normal = normal, distance = t });
+				hits.Add(new RaycastHit { hitCollider = b.c, point = p, distance = t });
 			}
 			return hits.ToArray();
 		}
@@ -102,10 +87,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Slab test: first t in [0, maxT] where the ray enters the box.</summary>
-		static bool RayBox(Vector3 o, Vector3 dir, float maxT, Vector3 min, Vector3 max, out float tHit, out Vector3 normal)
+		static bool RayBox(Vector3 o, Vector3 dir, float maxT, Vector3 min, Vector3 max, out float tHit)
 		{
 			float tMin = 0f, tMax = maxT;
-			normal = Vector3.zero;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Math.Abs(dir[i]) < 1e-8f)
@@ -114,14 +98,9 @@ namespace UnityEngine
 					continue;
 				}
 				float t1 = (min[i] - o[i]) / dir[i], t2 = (max[i] - o[i]) / dir[i];
-				float sign = -1f;
-				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; sign = 1f; }
+				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
 				if (t1 > tMin)
-				{
 					tMin = t1;
-					normal = Vector3.zero;
-					normal[i] = sign;
-				}
 				tMax = Math.Min(tMax, t2);
 				if (tMin > tMax) { tHit = 0f; return false; }
 			}
@@ -188,9 +167,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					Vector3 va = a.rb != null ? a.rb.velocity : Vector3.zero, vb = b.rb != null ? b.rb.velocity : Vector3.zero;
-					Send(a, "OnCollisionEnter", new Collision(b.c, vb - va));
-					Send(b, "OnCollisionEnter", new Collision(a.c, va - vb));
+					Send(a, "OnCollisionEnter", new Collision(b.c));
+					Send(b, "OnCollisionEnter", new Collision(a.c));
 				}
 			}
 		}

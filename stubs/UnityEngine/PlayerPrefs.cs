@@ -97,13 +97,7 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Load().ContainsKey(key); }
 
-		public static void DeleteKey(string key) { Load().Remove(key); }
-
-		public static void DeleteAll() { Load().Clear(); }
-
 		public static void SetInt(string key, int value) { Load()[key] = value; }
-
-		public static void SetFloat(string key, float value) { Load()[key] = value; }
 
 		// A null value is stored as the empty string.
 		public static void SetString(string key, string value) { Load()[key] = value ?? ""; }
@@ -113,12 +107,6 @@ namespace UnityEngine
 		{
 			object v;
 			return Load().TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object v;
-			return Load().TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
 
 		public static string GetString(string key, string defaultValue = "")

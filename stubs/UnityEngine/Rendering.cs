@@ -1,26 +1,13 @@
 // Stand-in for Unity's rendering components and assets: UnityEngine.Renderer, MeshRenderer,
 // TrailRenderer, LineRenderer, TextMesh, Material, Texture and Texture2D. Nothing is drawn; they hold
 // the state the scripts set.
-// Host: new Material() makes a plain material; LineRenderer.vertexCount, GetPosition, startColor,
-// endColor, startWidth and endWidth read back what was set.
+// Host: new Material() makes a plain material; LineRenderer.vertexCount, GetPosition, startColor
+// and endColor read back what was set.
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		[SerializeField] int texWidth, texHeight;
+	public class Texture : Object { }
 
-		public int width { get { return texWidth; } set { texWidth = value; } }
-		public int height { get { return texHeight; } set { texHeight = value; } }
-	}
-
-	public sealed class Texture2D : Texture
-	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-	}
+	public sealed class Texture2D : Texture { }
 
 	public class Material : Object
 	{
@@ -113,15 +100,12 @@ namespace UnityEngine
 	{
 		[SerializeField] Vector3[] linePositions = new Vector3[2];
 		[SerializeField] Color lineStart = Color.white, lineEnd = Color.white;
-		[SerializeField] float widthStart = 1f, widthEnd = 1f;
 		[SerializeField] bool lineWorldSpace = true;
 
 		public bool useWorldSpace { get { return lineWorldSpace; } set { lineWorldSpace = value; } }
 		public int vertexCount { get { return linePositions.Length; } }
 		public Color startColor { get { return lineStart; } }
 		public Color endColor { get { return lineEnd; } }
-		public float startWidth { get { return widthStart; } }
-		public float endWidth { get { return widthEnd; } }
 
 		// Keeps the positions that still fit; new ones are zero.
 		public void SetVertexCount(int count)
@@ -146,31 +130,14 @@ namespace UnityEngine
 			lineStart = start;
 			lineEnd = end;
 		}
-
-		public void SetWidth(float start, float end)
-		{
-			widthStart = start;
-			widthEnd = end;
-		}
 	}
 
 	public sealed class TextMesh : Component
 	{
 		[SerializeField] string meshText = "";
-		[SerializeField] Color meshColor = Color.white;
 
 		public string text { get { return meshText; } set { meshText = value; } }
-		public Color color { get { return meshColor; } set { meshColor = value; } }
 	}
 
-	public sealed class Light : Behaviour
-	{
-		[SerializeField] float lightIntensity = 1f;
-		[SerializeField] float lightRange = 10f;
-		[SerializeField] Color lightColor = Color.white;
-
-		public float intensity { get { return lightIntensity; } set { lightIntensity = value; } }
-		public float range { get { return lightRange; } set { lightRange = value; } }
-		public Color color { get { return lightColor; } set { lightColor = value; } }
-	}
+	public sealed class Light : Behaviour { }
 }

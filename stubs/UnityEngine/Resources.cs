@@ -19,14 +19,6 @@ namespace UnityEngine
 			return assets.TryGetValue(path, out asset) && asset != null ? asset : null;
 		}
 
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object asset = Load(path);
-			return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
 		internal static void Clear() { assets.Clear(); }
 	}
 }

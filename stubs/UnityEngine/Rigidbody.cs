@@ -26,8 +26,6 @@ namespace UnityEngine
 			sleeping = false;
 		}
 
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-
 		public void AddTorque(Vector3 torque)
 		{
 			pendingTorque += torque;
@@ -43,8 +41,6 @@ namespace UnityEngine
 		}
 
 		public void WakeUp() { sleeping = false; }
-
-		public bool IsSleeping() { return sleeping; }
 
 		internal void Integrate(float dt)
 		{

@@ -30,11 +30,7 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		readonly EventSystem system;
-
-		public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
-
-		public EventSystem eventSystem { get { return system; } }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData

@@ -64,44 +64,5 @@ namespace UnityEngine.UI
 			float ay = v.y + v.height * (aMin.y + (aMax.y - aMin.y) * pv.y);
 			return new Vector2(ax + ap.x + c.x, ay + ap.y + c.y);
 		}
-
-		// 0 with the content's left (bottom) edge at the view's, 1 with its right (top) edge there.
-		public Vector2 normalizedPosition
-		{
-			get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-			set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
-		}
-
-		public float horizontalNormalizedPosition
-		{
-			get { return Normalized(0); }
-			set { SetNormalized(0, value); }
-		}
-
-		public float verticalNormalizedPosition
-		{
-			get { return Normalized(1); }
-			set { SetNormalized(1, value); }
-		}
-
-		float Normalized(int axis)
-		{
-			if (content == null) return 0f;
-			float range = (axis == 0 ? ContentSize().x - ViewSize().x : ContentSize().y - ViewSize().y);
-			if (range <= 0f) return 0f;
-			float offset = axis == 0 ? ViewMin().x - ContentMin().x : ViewMin().y - ContentMin().y;
-			return offset / range;
-		}
-
-		void SetNormalized(int axis, float value)
-		{
-			if (content == null) return;
-			float range = (axis == 0 ? ContentSize().x - ViewSize().x : ContentSize().y - ViewSize().y);
-			if (range <= 0f) return;
-			float move = (Normalized(axis) - value) * range;
-			Vector2 pos = content.anchoredPosition;
-			if (axis == 0) pos.x += move; else pos.y += move;
-			content.anchoredPosition = pos;
-		}
 	}
 }
