@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -225,11 +226,14 @@ public class SaveTests
 		Assert.Equal(mine, GameServicesHost.BestScore());
 		Host.ApplicationQuit();
 		
+		// A new launch: a new process, whose GameData knows no best until its Start loads the save.
 		Host.Reset();
 		GameServicesHost.Reset();
 		GameServicesHost.AddFriendScore("ann", "Ann", mine + 10);
 		GameServicesHost.AddFriendScore("bob", "Bob", 40);
 		PlayerPrefs.Reload();
+		typeof(GameData).GetField("beenStarted", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		typeof(GameData).GetField("topScore", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 		Scene.Load();
 		Steps(3);
 		GameServiceManager gsm = GameServiceManager.Instance;

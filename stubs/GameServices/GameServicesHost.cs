@@ -1,8 +1,9 @@
 // Stand-in for the online side of the mobile game-services plugin (Google Play Games sign-in,
 // leaderboards and achievements behind UM_GameServiceManager / GooglePlayManager). Nothing is sent
 // anywhere: the "service" is this in-memory store, and its replies (sign-in, score loads, picture
-// downloads) arrive at the start of the next frame (UnityEngine.Host.FrameStarted), so a sign-in
-// with a score load takes two UnityEngine.Host.Step calls.
+// downloads) arrive at the start of the next frame (UnityEngine.Host.FrameStarted), but never before
+// the first frame's Start pass has run (a real service answers over the network, after the scene has
+// started), so a sign-in with a score load takes two UnityEngine.Host.Step calls, three from a new scene.
 //
 // Host calls (start, tests):
 //   public static void Reset()
@@ -138,7 +139,8 @@ public static class GameServicesHost
 		get { return localPlayerId; }
 	}
 
-	// Runs reply at the start of the next frame; replies queued while replies run wait one more frame.
+	// Runs reply at the start of the next frame after the first; replies queued while replies run wait
+	// one more frame.
 	internal static void Later(System.Action reply)
 	{
 		replies.Add(reply);
@@ -148,7 +150,7 @@ public static class GameServicesHost
 
 	static void DeliverReplies()
 	{
-		if (replies.Count == 0) {
+		if (replies.Count == 0 || Time.frameCount == 0) {
 			return;
 		}
 		List<System.Action> due = replies;
