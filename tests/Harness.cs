@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using InControl;
 using UnityEngine;
@@ -9,6 +10,12 @@ using UnityEngine.Cloud.Analytics;
 public static class Harness
 {
 	public static void Load(int seed = 1) {
+		Reset(seed);
+		Scene.Load();
+	}
+	
+	/// <summary>A fresh engine, stand-ins and save file, with no scene yet.</summary>
+	public static void Reset(int seed = 1) {
 		Host.Reset();
 		InputManager.Reset();
 		UnityAnalytics.Reset();
@@ -19,7 +26,25 @@ public static class Harness
 		Random.seed = seed;
 		// A new launch starts running; one test's pause must not carry into the next.
 		GameData.gameState = GameState.RUN;
-		Scene.Load();
+	}
+	
+	/// <summary>
+	/// The start, built beside the tests (Tests.csproj references it), run as a process of its own
+	/// on the given save file: its exit code, and what it printed in output.
+	/// </summary>
+	public static int RunStart(string prefsFile, out string output, params string[] args) {
+		ProcessStartInfo psi = new ProcessStartInfo("dotnet");
+		psi.ArgumentList.Add(Path.Combine(System.AppContext.BaseDirectory, "Start.dll"));
+		foreach (string arg in args) {
+			psi.ArgumentList.Add(arg);
+		}
+		psi.Environment["PLAYERPREFS_FILE"] = prefsFile;
+		psi.RedirectStandardOutput = true;
+		using (Process p = Process.Start(psi)) {
+			output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			return p.ExitCode;
+		}
 	}
 	
 	public static void Run(float seconds) {

@@ -113,11 +113,8 @@ public class MenuTests
 		Load();
 		InputDevice pad = new InputDevice();
 		InputManager.Attach(pad);
-		GameObject panel = new GameObject("GamePadButtons");
-		panel.SetActive(false);
-		panel.AddComponent<GamePadButtonsThing>();
-		GamePadButtonsScreen screen = new GameObject("GamePadScreen").AddComponent<GamePadButtonsScreen>();
-		screen.gamePadButtonsObj = panel;
+		GamePadButtonsScreen screen = Object.FindObjectOfType<GamePadButtonsScreen>();
+		GameObject panel = screen.gamePadButtonsObj;
 		Host.Run(0.5f);
 		Assert.False(panel.activeSelf);
 		
@@ -143,10 +140,8 @@ public class MenuTests
 	public void GamePadScreenRemovesItselfOnceHintsWereSeen() {
 		Load();
 		PlayerPrefs.SetInt("seenButtonControls", 1);
-		GameObject panel = new GameObject("GamePadButtons");
-		panel.SetActive(false);
-		GamePadButtonsScreen screen = new GameObject("GamePadScreen").AddComponent<GamePadButtonsScreen>();
-		screen.gamePadButtonsObj = panel;
+		GamePadButtonsScreen screen = Object.FindObjectOfType<GamePadButtonsScreen>();
+		GameObject panel = screen.gamePadButtonsObj;
 		Host.Step(frame);
 		Host.Step(frame);
 		Assert.True(screen == null);
@@ -301,9 +296,7 @@ public class MenuTests
 		}
 		Assert.Equal(310f, cube.transform.eulerAngles.y, 1);
 		
-		UnityAnalyticsWiz wiz = new GameObject("Analytics").AddComponent<UnityAnalyticsWiz>();
-		wiz.projID = "project-id";
-		Host.Step(frame);
-		Assert.Equal("project-id", UnityAnalytics.StartedAppId);
+		// The scene's analytics started at launch with its project id.
+		Assert.Equal(Object.FindObjectOfType<UnityAnalyticsWiz>().projID, UnityAnalytics.StartedAppId);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -27,21 +26,6 @@ public class SaveTests
 		}
 	}
 	
-	// The start, built beside the tests (Tests.csproj references it), run as a process of its own.
-	static void RunStart(string prefsFile) {
-		string dll = Path.Combine(AppContext.BaseDirectory, "Start.dll");
-		ProcessStartInfo psi = new ProcessStartInfo("dotnet");
-		psi.ArgumentList.Add(dll);
-		psi.ArgumentList.Add("0.1");
-		psi.Environment["PLAYERPREFS_FILE"] = prefsFile;
-		psi.RedirectStandardOutput = true;
-		using (Process p = Process.Start(psi)) {
-			p.StandardOutput.ReadToEnd();
-			p.WaitForExit();
-			Assert.Equal(0, p.ExitCode);
-		}
-	}
-	
 	static Dictionary<string, string> Read(string file) {
 		Dictionary<string, string> values = new Dictionary<string, string>();
 		foreach (string line in File.ReadAllLines(file)) {
@@ -55,7 +39,7 @@ public class SaveTests
 	[Fact]
 	public void ProgressSavedByOneProcessIsReadBackByTheNext() {
 		string file = Path.Combine(Path.GetTempPath(), "hopper-save-test-" + Guid.NewGuid() + ".txt");
-		RunStart(file);
+		Assert.Equal(0, Harness.RunStart(file, out _, "0.1"));
 		Dictionary<string, string> fresh = Read(file);
 		Assert.Equal("1", fresh["characterHAWK"]);
 		Assert.Equal("1", fresh["numSessions"]);
@@ -78,7 +62,7 @@ public class SaveTests
 		Dictionary<string, string> saved = Read(file);
 		Assert.Equal("1", saved["soundOff"]);
 		
-		RunStart(file);
+		Assert.Equal(0, Harness.RunStart(file, out _, "0.1"));
 		Dictionary<string, string> next = Read(file);
 		Assert.Equal(int.Parse(saved["numSessions"]) + 1, int.Parse(next["numSessions"]));
 		next["numSessions"] = saved["numSessions"];

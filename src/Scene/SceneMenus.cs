@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The menus part of the scene: the character prefabs under their Resources paths, the tutorial
-/// prompts, the pause countdown and the HUD texts of the player's progress.
+/// prompts, the pause countdown, the gamepad hints, analytics and the HUD texts of the player's
+/// progress.
 /// </summary>
 public static partial class Scene
 {
@@ -77,6 +78,15 @@ public static partial class Scene
 		countDown.textObj = Child(count, "Text").AddComponent<Text>();
 		// Hidden until a resume shows it and calls Go.
 		count.SetActive(false);
+		
+		// The gamepad hints: the first pad press shows the panel, a later one closes it.
+		GameObject hints = new GameObject("GamePadButtons");
+		hints.AddComponent<GamePadButtonsThing>();
+		hints.SetActive(false);
+		new GameObject("GamePadButtonsScreen").AddComponent<GamePadButtonsScreen>().gamePadButtonsObj = hints;
+		
+		// The real project id is not in the files; analytics starts at launch with this one.
+		new GameObject("UnityAnalytics").AddComponent<UnityAnalyticsWiz>().projID = "hopper-local";
 		
 		GameObject counter = new GameObject("UnlockedCharactersCounter");
 		counter.AddComponent<Text>();
