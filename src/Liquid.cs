@@ -26,7 +26,9 @@ public class Liquid : Slice
 	/// array leaves the remaining columns closed.
 	/// </summary>
 	protected void CopyTraversability(bool[] previousTraversability) {
-		SetTraversability(previousTraversability);
+		for (int i = 0; i < traversability.Length && i < previousTraversability.Length; i++) {
+			traversability[i] = previousTraversability[i];
+		}
 	}
 	
 	/// <summary>
@@ -52,11 +54,16 @@ public class Liquid : Slice
 	}
 	
 	/// <summary>
-	/// Spawns numFloaters floaters and moves each on by the time the ones after it took to come,
-	/// so the row starts covered the way it would be after flowing that long.
+	/// Spawns up to numFloaters floaters and moves each on by the time the ones after it took to
+	/// come, so the row starts covered the way it would be after flowing that long. It stops before
+	/// the first floater would be carried past the far edge, so every floater starts on the board
+	/// or entering it.
 	/// </summary>
 	protected virtual void preSimulate(int numFloaters) {
 		for (int i = 0; i < numFloaters; i++) {
+			if (floaters.Count > 0 && !onBoard(floaters[0].transform.position.x + signedSpeed() * timeUntilNextFloater, floaters[0].length)) {
+				return;
+			}
 			foreach (Floater f in floaters) {
 				f.transform.position += Vector3.right * (signedSpeed() * timeUntilNextFloater);
 			}
@@ -83,6 +90,13 @@ public class Liquid : Slice
 			floaters.Add(f);
 		}
 		timeUntilNextFloater = (length + Random.Range(minGap, maxGap)) / speed;
+	}
+	
+	/// <summary>
+	/// True when a floater of the given length at x covers a column of the row.
+	/// </summary>
+	private bool onBoard(float x, int length) {
+		return x <= walkability.Length - 1 && x + length - 1 >= 0;
 	}
 	
 	private float signedSpeed() {

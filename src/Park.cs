@@ -132,6 +132,7 @@ public class Park : Slice {
 				// The fountain spans lanes 6 to 8 around its centre at x 7; the other side uses
 				// lanes 1 to 3 around x 2.
 				f.transform.position += new Vector3(7, SurfaceHeight(), index);
+				f.transform.parent = transform;
 				walkability[6] = false;
 				walkability[7] = false;
 				walkability[8] = false;
@@ -144,6 +145,7 @@ public class Park : Slice {
 			if (hasFountain) {
 				GameObject f = PrefabFactory.Instance.CreateFountain();
 				f.transform.position += new Vector3(2, SurfaceHeight(), index);
+				f.transform.parent = transform;
 				walkability[1] = false;
 				walkability[2] = false;
 				walkability[3] = false;

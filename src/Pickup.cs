@@ -13,6 +13,22 @@ public class Pickup : MonoBehaviour {
 	public CharacterType premiumBonusCharacter;
 	public float premiumBonusAmount;
 	private Magnet magnet;
+	// The row and column it holds, claimed from placing until it is taken or gone.
+	private Slice claimedRow;
+	private int claimedColumn;
+	
+	public void ClaimColumn (Slice row, int x) {
+		claimedRow = row;
+		claimedColumn = x;
+		row.Claim(x);
+	}
+	
+	private void FreeClaim () {
+		if (claimedRow != null) {
+			claimedRow.Unclaim(claimedColumn);
+			claimedRow = null;
+		}
+	}
 	
 	/// <summary>
 	/// Only coins follow a magnet; other pickup types ignore both calls.
@@ -113,6 +129,7 @@ public class Pickup : MonoBehaviour {
 	}
 	
 	public void GiveToPlayer (MainPlayer player) {
+		FreeClaim();
 		if (pickupType == PickupType.Weapon) {
 
 		} else if (pickupType == PickupType.Coin) {
@@ -139,6 +156,10 @@ public class Pickup : MonoBehaviour {
 		if ((bool)audio) {
 			audio.Play();
 		}
+	}
+	
+	void OnDestroy () {
+		FreeClaim();
 	}
 	
 	void Start () {

@@ -112,12 +112,24 @@ public class Slice : MonoBehaviour
 	
 	#region Traversability
 	/// <summary>
-	/// Copies element by element, never keeping the array: it may be the row's own walkability or
-	/// the previous row's array, and may be empty (the first row of a run) or shorter.
+	/// Starts this row's path from one column picked at random among those traversable in the
+	/// previous row (none when none was), so the rest of the row is left for obstacles until
+	/// ComputeTraversability widens the path. An empty array (the first row of a run) leaves the
+	/// row as it is.
 	/// </summary>
 	protected void SetTraversability(bool[] previousTraversability) {
+		if (previousTraversability.Length == 0) {
+			return;
+		}
+		List<int> open = new List<int>();
 		for (int i = 0; i < traversability.Length && i < previousTraversability.Length; i++) {
-			traversability[i] = previousTraversability[i];
+			if (previousTraversability[i]) {
+				open.Add(i);
+			}
+		}
+		int from = open.Count > 0 ? open[Random.Range(0, open.Count)] : -1;
+		for (int i = 0; i < traversability.Length; i++) {
+			traversability[i] = i == from;
 		}
 	}
 	
@@ -433,7 +445,7 @@ public class Slice : MonoBehaviour
 	private void placePickup(Pickup p, int x) {
 		p.transform.position += new Vector3(x, SurfaceHeight(), index);
 		p.transform.parent = transform;
-		Claim(x);
+		p.ClaimColumn(this, x);
 	}
 	
 	/// <summary>

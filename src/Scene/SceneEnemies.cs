@@ -268,7 +268,8 @@ public static partial class Scene
 	
 	/// <summary>
 	/// The camp turret: its top rises, fires from four emitters and sinks, straight and diagonal in
-	/// turn; the top takes the player's shots while it is up.
+	/// turn (the diagonal clip turns the top 45 degrees as it rises); the top takes the player's
+	/// shots while it is up.
 	/// </summary>
 	static GameObject MakeTurret(GameObject enemyProjectile) {
 		GameObject go = Prefab("Turret");
@@ -276,7 +277,7 @@ public static partial class Scene
 		go.AddComponent<AudioSource>();
 		Animation anim = go.AddComponent<Animation>();
 		AnimClip(anim, "TurretStraight", 1.0f);
-		AnimClip(anim, "TurretDiagonal", 1.0f);
+		AnimClip(anim, "TurretDiagonal", 1.0f).SetCurve("Top", typeof(Transform), "localEulerAngles.y", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1.0f, 45f)));
 		
 		Turret turret = go.AddComponent<Turret>();
 		turret.straightAnimation = "TurretStraight";

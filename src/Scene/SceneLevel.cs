@@ -228,11 +228,15 @@ public static partial class Scene
 	}
 	
 	/// <summary>
-	/// The platform drifting on the toxic pool: its floater rides the platform's animation.
+	/// The platform drifting on the toxic pool: its looping clip takes it from column 0 until its
+	/// two columns reach column 9, and back, and its floater rides that motion.
 	/// </summary>
 	static GameObject ToxicPlatformPrefab() {
 		GameObject go = Prefab("ToxicPlatform");
-		go.AddComponent<Animation>();
+		Animation anim = go.AddComponent<Animation>();
+		anim.clip = AnimClip(anim, "ToxicPlatformDrift", 8f);
+		anim.clip.wrapMode = WrapMode.Loop;
+		anim.clip.SetCurve("", typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(4f, 8f), new Keyframe(8f, 0f)));
 		go.AddComponent<AudioSource>();
 		GameObject floater = Child(go, "Floater");
 		AnimatedFloater animated = floater.AddComponent<AnimatedFloater>();

@@ -1,9 +1,14 @@
 // Stand-in for Unity's legacy animation: UnityEngine.Animation, AnimationState, AnimationClip,
-// AnimationEvent and WrapMode. Clips carry no curves: a playing clip is its time running, and the
-// functions of its events are called on the object when that time passes them.
+// AnimationCurve, Keyframe, AnimationEvent and WrapMode. A playing clip is its time running: the
+// functions of its events are called on the object when that time passes them, and its curves
+// (AnimationClip.SetCurve) are sampled at that time. Curves drive a Transform's "localPosition.x/y/z"
+// and "localEulerAngles.x/y/z" on the object or on the child its relativePath names ("" the object
+// itself, "A/B" a child's child); keys are Keyframe(time, value) with flat tangents, so a curve eases
+// in and out of each key as Unity's does, and holds its first and last values outside them.
 // Clips advance in a private LateUpdate (after the scripts' Update and coroutines, where Unity
-// evaluates animation); events go through GameObject.SendMessage with the argument the receiving
-// method takes. Host: AnimationClip.length is settable (a clip's length comes from its curves in Unity).
+// evaluates animation); a clip that ends is sampled at its end before it stops. Events go through
+// GameObject.SendMessage with the argument the receiving method takes. Host: AnimationClip.length is
+// settable (a clip's length comes from its curves in Unity).
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -22,11 +27,55 @@ namespace UnityEngine
 		public Object objectReferenceParameter;
 	}
 
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+
+		public Keyframe(float time, float value)
+		{
+			this.time = time;
+			this.value = value;
+		}
+	}
+
+	[System.Serializable]
+	public sealed class AnimationCurve
+	{
+		[SerializeField] Keyframe[] curveKeys;
+
+		public AnimationCurve(params Keyframe[] keys) { curveKeys = keys; }
+
+		// Between two keys: a cubic with flat tangents at both (Hermite), the keys in time order.
+		public float Evaluate(float time)
+		{
+			if (curveKeys.Length == 0) return 0f;
+			if (time <= curveKeys[0].time) return curveKeys[0].value;
+			for (int i = 1; i < curveKeys.Length; i++)
+			{
+				Keyframe a = curveKeys[i - 1], b = curveKeys[i];
+				if (time > b.time) continue;
+				float s = (time - a.time) / (b.time - a.time);
+				return a.value + (b.value - a.value) * s * s * (3f - 2f * s);
+			}
+			return curveKeys[curveKeys.Length - 1].value;
+		}
+	}
+
 	public sealed class AnimationClip : Object
 	{
+		internal sealed class Binding
+		{
+			public string path;
+			public System.Type type;
+			public string property;
+			public AnimationCurve curve;
+		}
+
 		[SerializeField] float clipLength;
 		[SerializeField] WrapMode clipWrapMode;
 		[SerializeField] List<AnimationEvent> clipEvents = new List<AnimationEvent>();
+		internal List<Binding> curves = new List<Binding>();
 
 		public float length { get { return clipLength; } set { clipLength = value; } }
 		public WrapMode wrapMode { get { return clipWrapMode; } set { clipWrapMode = value; } }
@@ -38,6 +87,12 @@ namespace UnityEngine
 		}
 
 		public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
+
+		// Animates one property of the component of the given type on the object at relativePath.
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.Add(new Binding { path = relativePath, type = type, property = propertyName, curve = curve });
+		}
 	}
 
 	[System.Serializable]
@@ -239,17 +294,52 @@ namespace UnityEngine
 				}
 				Collect(s.clip, from, to, inclusive, fired);
 				SetTime(s, to);
+				Sample(s.clip, to);
 			}
 			else
 			{
 				bool ended = to >= from ? to >= len : to <= 0f;
 				float end = Mathf.Clamp(to, 0f, len);
 				Collect(s.clip, from, end, inclusive, fired);
+				Sample(s.clip, end);
 				if (ended && mode != WrapMode.ClampForever) StopState(s);
 				else SetTime(s, end);
 			}
 
 			foreach (AnimationEvent e in fired) Fire(e);
+		}
+
+		// Sets each curve's property to its value at time t; a path that names no child is skipped.
+		void Sample(AnimationClip clip, float t)
+		{
+			if (clip == null) return;
+			foreach (AnimationClip.Binding b in clip.curves)
+			{
+				Transform target = transform;
+				foreach (string name in b.path.Split('/'))
+				{
+					if (name.Length == 0 || target == null) continue;
+					Transform child = null;
+					foreach (Transform c in target)
+						if (c.name == name) child = c;
+					target = child;
+				}
+				if (target == null || b.type != typeof(Transform)) continue;
+				int axis = "xyz".IndexOf(b.property[b.property.Length - 1]);
+				float value = b.curve.Evaluate(t);
+				if (b.property.StartsWith("localPosition."))
+				{
+					Vector3 p = target.localPosition;
+					p[axis] = value;
+					target.localPosition = p;
+				}
+				else if (b.property.StartsWith("localEulerAngles."))
+				{
+					Vector3 e = target.localRotation.eulerAngles;
+					e[axis] = value;
+					target.localRotation = Quaternion.Euler(e);
+				}
+			}
 		}
 
 		static void SetTime(AnimationState s, float t)
