@@ -229,6 +229,19 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void TheTurretsDiagonalVolleyFliesDiagonally() {
+		StartRun(8);
+		Camp.CreateInteriorTurret(20, new bool[10]);
+		ClearEnemies();
+		System.Func<EnemyProjectile[]> diagonal = () => System.Array.FindAll(Object.FindObjectsOfType<EnemyProjectile>(),
+			b => Mathf.Abs(Mathf.Abs(b.transform.forward.x) - 0.7071f) < 0.01f && Mathf.Abs(Mathf.Abs(b.transform.forward.z) - 0.7071f) < 0.01f);
+		Assert.True(RunUntil(12f, () => diagonal().Length > 0));
+		EnemyProjectile[] volley = diagonal();
+		Assert.Equal(4, volley.Length);
+		Assert.Equal(4, new System.Collections.Generic.HashSet<Vector3>(System.Array.ConvertAll(volley, b => b.transform.forward)).Count);
+	}
+
+	[Fact]
 	public void AScoreRowGetsAGunnerTaggedWithTheScoreWhosePiecesLastTwiceAsLong() {
 		StartRun(9);
 		GameServiceManager.Instance.PostTopScore(13);

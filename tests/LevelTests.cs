@@ -79,7 +79,9 @@ public class LevelTests
 		Town.PickGasStationSide();
 		Graveyard.PickMausoleumPosition();
 		Prison.SetLength(6);
-		// (factory, whether the row ends with a path)
+		// (factory, whether the row ends with a path). A row's path starts on one column of the
+		// last row's; the rows that block columns wherever the path is (walls, the coil, the
+		// mausoleum, a turret or monster) may block that one.
 		var rows = new List<(Func<int, Slice>, bool)> {
 			(i => Woods.CreateWoods(i, p), true), (i => Woods.CreateCamp(i, p), true), (i => Water.Create(i, true, p), true),
 			(i => Clearing.CreateClearing(i, p), true),
@@ -91,16 +93,16 @@ public class LevelTests
 			(i => Road.CreateRegular(i, RoadDirection.Left), true), (i => Road.CreateEmergency(i, RoadDirection.Right), true),
 			(i => Road.CreateParked(i, RoadDirection.Left, p), true),
 			(i => Graveyard.CreateGraves(i, p), true), (i => Graveyard.CreateGraveFencing(i, p), true), (i => Graveyard.CreateBlank(i, p, true), true),
-			(i => Graveyard.CreateMausBorder(i, p), true), (i => Graveyard.CreateMausoleum(i, p), true),
+			(i => Graveyard.CreateMausBorder(i, p), false), (i => Graveyard.CreateMausoleum(i, p), false),
 			(i => Prison.CreateFirst(i), false), (i => Prison.CreateInterior(i), false), (i => Prison.CreateBlank(i), true), (i => Prison.CreateLast(i), false),
-			(i => Camp.CreateBlank(i, p), true), (i => Camp.CreateEntrance(i, p), false), (i => Camp.CreateInterior(i, p), true),
-			(i => Camp.CreateInteriorTurret(i, p), true), (i => Camp.CreateInteriorBlank(i, p), true), (i => Camp.CreateExit(i, p), false),
+			(i => Camp.CreateBlank(i, p), true), (i => Camp.CreateEntrance(i, p), false), (i => Camp.CreateInterior(i, p), false),
+			(i => Camp.CreateInteriorTurret(i, p), false), (i => Camp.CreateInteriorBlank(i, p), true), (i => Camp.CreateExit(i, p), false),
 			(i => PowerPlant.CreateBlank(i, p), true), (i => PowerPlant.CreateEntrance(i, p), true), (i => PowerPlant.CreateInterior(i, p, true, false), true),
-			(i => PowerPlant.CreateInterior(i, p, false, true), true), (i => PowerPlant.CreateInteriorBlank(i, p), true), (i => PowerPlant.StartWalkways(i, p), true),
+			(i => PowerPlant.CreateInterior(i, p, false, true), false), (i => PowerPlant.CreateInteriorBlank(i, p), true), (i => PowerPlant.StartWalkways(i, p), true),
 			(i => PowerPlantPlatforms.CreateWalkways(i, p, true), true), (i => PowerPlantPlatforms.CreatePlatform(i, p), false),
 			(i => PowerPlant.EndWalkways(i, p), true), (i => PowerPlant.CreateExit(i, p), true),
-			(i => Tesla.CreateBlank(i, p), true), (i => Tesla.CreateEntrance(i, p), true), (i => Tesla.CreateInterior(i, p, false), true),
-			(i => Tesla.CreateTeslaCoil(i, p, true), true), (i => Tesla.CreateInterior(i, p, true), true), (i => Tesla.CreateExit(i, p), true),
+			(i => Tesla.CreateBlank(i, p), true), (i => Tesla.CreateEntrance(i, p), true), (i => Tesla.CreateInterior(i, p, false), false),
+			(i => Tesla.CreateTeslaCoil(i, p, true), false), (i => Tesla.CreateInterior(i, p, true), false), (i => Tesla.CreateExit(i, p), true),
 			(i => Tutorial.CreateCenterPath(i), true), (i => Tutorial.CreateFirstKinkPre(i), true), (i => Tutorial.CreateFirstKink(i), true),
 			(i => Tutorial.CreateFirstKinkPost(i), true), (i => Tutorial.CreateFirstPath(i), true), (i => Tutorial.CreateFirstPathPistol(i), true),
 			(i => Tutorial.CreateSecondKinkPre(i), true), (i => Tutorial.CreateSecondKink(i), true), (i => Tutorial.CreateSecondKinkPost(i), true),
@@ -128,7 +130,7 @@ public class LevelTests
 	}
 	
 	[Fact]
-	public void TraversabilitySpreadsOnlyThroughWalkableColumnsAndIsCopiedNotShared() {
+	public void ARowsPathStartsFromOneColumnOfTheLastAndSpreadsOnlyThroughWalkableColumns() {
 		Harness.Load(5);
 		for (int i = 0; i < 5; i++) {
 			Slice woods = Woods.CreateWoods(50 + i, Open(5));
@@ -143,13 +145,23 @@ public class LevelTests
 				Assert.Equal(joined, t[x]);
 			}
 		}
+		// after an open row, the rest of the row is room for 2 to 7 obstacles, and the path leads on
+		for (int i = 0; i < 5; i++) {
+			Slice woods = Woods.CreateWoods(55 + i, All());
+			Assert.InRange(Array.FindAll(woods.walkability, w => !w).Length, 2, 7);
+			Assert.Contains(true, woods.Traversability());
+		}
+		Slice poles = Poles.CreateTown(1000, All());
+		Assert.IsType<Poles>(poles);
+		Assert.Contains(false, poles.walkability);
 		// the first row of a run has no row before it
 		Assert.DoesNotContain(true, Woods.CreateWoods(60, new bool[0]).Traversability());
-		// a parked road copies its own walkability, and the copy stays its own
+		// a parked road's path starts on one of its own walkable columns, in an array of its own
 		Slice road = Road.CreateParked(61, RoadDirection.Right, All());
-		Assert.Equal(road.walkability, road.Traversability());
-		road.walkability[0] = !road.walkability[0];
-		Assert.NotEqual(road.walkability[0], road.Traversability()[0]);
+		int open = Array.IndexOf(road.Traversability(), true);
+		Assert.True(road.walkability[open]);
+		Assert.Equal(open, Array.LastIndexOf(road.Traversability(), true));
+		Assert.NotSame(road.walkability, road.Traversability());
 	}
 	
 	[Fact]
@@ -172,6 +184,58 @@ public class LevelTests
 		Assert.Equal(-1, entrance.GetRandomDeathIndex());
 	}
 	
+	/// <summary>A later run on its first frame with the rows' zombies gone, so nothing but the test harms the player.</summary>
+	static MainPlayer StartRun(int seed) {
+		Harness.Load(seed);
+		GameData.hasDoneTutorial = 1;
+		Host.Step(frame);
+		foreach (Enemy e in UnityEngine.Object.FindObjectsOfType<Enemy>()) {
+			UnityEngine.Object.Destroy(e.gameObject);
+		}
+		Host.Step(frame);
+		return MainPlayer.Instance;
+	}
+	
+	[Fact]
+	public void TheToxicPlatformCarriesThePlayerAcrossThePoolAndBack() {
+		MainPlayer player = StartRun(8);
+		Liquid pool = (Liquid)PowerPlantPlatforms.CreatePlatform(2, new bool[10]);
+		Floater platform = pool.floaters[0];
+		// its first frames take it to a random point of its clip
+		Host.Step(frame);
+		Host.Step(frame);
+		player.transform.position = platform.transform.position;
+		float min = 10f, max = -1f;
+		for (float t = 0f; t < 10.5f; t += frame) {
+			Host.Step(frame);
+			Assert.True(platform.Covers(player.transform.position.x));
+			min = Mathf.Min(min, player.transform.position.x);
+			max = Mathf.Max(max, player.transform.position.x);
+		}
+		Assert.InRange(min, -0.5f, 0.5f);
+		Assert.InRange(max, 7.5f, 8.5f);
+		Assert.False(player.IsDead());
+	}
+	
+	[Fact]
+	public void APickupsColumnIsFreedWhenItIsTakenOrGone() {
+		MainPlayer player = StartRun(9);
+		Graveyard.PickMausoleumPosition();
+		Slice row = Graveyard.CreateMausoleum(2, All());
+		Slice other = Graveyard.CreateMausoleum(3, All());
+		Pickup coin = row.GetComponentInChildren<Pickup>();
+		int x = Mathf.RoundToInt(coin.transform.position.x);
+		Assert.False(row.IsFree(x) || other.IsFree(x));
+		player.transform.position = coin.transform.position;
+		Host.Step(frame);
+		Host.Step(frame);
+		Assert.True(coin == null);
+		Assert.True(row.IsFree(x));
+		UnityEngine.Object.Destroy(other.GetComponentInChildren<Pickup>().gameObject);
+		Host.Step(frame);
+		Assert.True(other.IsFree(x));
+	}
+	
 	[Fact]
 	public void WaterDrownsAndDriftsLogsThatLeaveTheBoardAndStopWhenPaused() {
 		Harness.Load(7);
@@ -179,6 +243,8 @@ public class LevelTests
 		Host.Step(frame);
 		Assert.DoesNotContain(false, water.death);
 		Assert.NotEmpty(water.floaters);
+		// flowing towards x 0, every log laid ahead of time is on the board or entering it
+		Assert.DoesNotContain(water.floaters, f => f == null || f.transform.position.x + f.length - 1 < 0f);
 		Floater log = water.floaters[water.floaters.Count - 1];
 		float x = log.transform.position.x;
 		GameController gc = UnityEngine.Object.FindObjectOfType<GameController>();
