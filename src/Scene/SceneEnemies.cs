@@ -277,7 +277,8 @@ public static partial class Scene
 		go.AddComponent<AudioSource>();
 		Animation anim = go.AddComponent<Animation>();
 		AnimClip(anim, "TurretStraight", 1.0f);
-		AnimClip(anim, "TurretDiagonal", 1.0f).SetCurve("Top", typeof(Transform), "localEulerAngles.y", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1.0f, 45f)));
+		AnimClip(anim, "TurretDiagonal", 1.0f).SetCurve("Top", typeof(Transform), "localEulerAngles.y",
+			new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1.0f, 45f)));
 		
 		Turret turret = go.AddComponent<Turret>();
 		turret.straightAnimation = "TurretStraight";

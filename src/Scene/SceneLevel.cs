@@ -236,7 +236,8 @@ public static partial class Scene
 		Animation anim = go.AddComponent<Animation>();
 		anim.clip = AnimClip(anim, "ToxicPlatformDrift", 8f);
 		anim.clip.wrapMode = WrapMode.Loop;
-		anim.clip.SetCurve("", typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(4f, 8f), new Keyframe(8f, 0f)));
+		anim.clip.SetCurve("", typeof(Transform), "localPosition.x",
+			new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(4f, 8f), new Keyframe(8f, 0f)));
 		go.AddComponent<AudioSource>();
 		GameObject floater = Child(go, "Floater");
 		AnimatedFloater animated = floater.AddComponent<AnimatedFloater>();
