@@ -17,7 +17,7 @@ public class ProjectileWeapon : Weapon {
 				// and 30 degrees, they go at -10, 0 and +10 degrees.
 				Vector3 dir = Quaternion.AngleAxis((i+0.5f)/concurrentShots * spreadAngle - spreadAngle*0.5f,Vector3.up) * direction;
 				GameObject projectile = Instantiate (projectileObject, visualOrigin, Quaternion.LookRotation(dir)) as GameObject;
-				projectile.GetComponent<Projectile>().Init(visualOrigin, dir, damage, 1f);
+				projectile.GetComponent<Projectile>().Init(shotOrigin, dir, damage, 1f);
 			}
 		}
 		

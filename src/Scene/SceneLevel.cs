@@ -114,6 +114,8 @@ public static partial class Scene
 		tutorial.triggers = new Object[(int)TutorialTriggerType.Count];
 		for (TutorialTriggerType tt = TutorialTriggerType.Hop; tt < TutorialTriggerType.Count; tt++) {
 			GameObject trigger = Prefab("TutorialTrigger" + tt);
+			// On the player's layer, so the player's shots pass through the prompts.
+			trigger.layer = playerLayer;
 			Box(trigger, new Vector3(0f, 0.5f, 0f), new Vector3(0.8f, 1f, 0.8f), true);
 			trigger.AddComponent<TutorialTrigger>().triggerType = tt;
 			tutorial.triggers[(int)tt] = trigger;

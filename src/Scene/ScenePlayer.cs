@@ -148,10 +148,10 @@ public static partial class Scene
 		return source;
 	}
 	
-	/// <summary>The model held in the hand: asleep until Discard throws it.</summary>
+	/// <summary>The model held in the hand, on the player's layer: asleep until Discard throws it.</summary>
 	static GameObject WeaponModel(string name) {
 		GameObject go = Prefab(name);
-		go.layer = playerProjectileLayer;
+		go.layer = playerLayer;
 		Box(go, Vector3.zero, new Vector3(0.2f, 0.2f, 0.6f), false);
 		go.AddComponent<Rigidbody>();
 		GameObject muzzle = Child(go, "Muzzle");
