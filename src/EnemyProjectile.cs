@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// An enemy's shot (the monsters' spit, the turret's bolts). Init sets it flying straight along
-/// the given direction; it hurts the player it touches and is gone on that hit or after
-/// timeToLive.
+/// the given direction; it hurts the player it touches and is gone on that hit, on touching an
+/// obstacle, or after timeToLive.
 /// </summary>
 public class EnemyProjectile : MonoBehaviour
 {
@@ -32,6 +32,8 @@ public class EnemyProjectile : MonoBehaviour
 		MainPlayer player = other.GetComponent<MainPlayer>();
 		if (player != null) {
 			player.Damage(damage, false);
+			Destroy(gameObject);
+		} else if (other.GetComponent<Obstacle>() != null) {
 			Destroy(gameObject);
 		}
 	}
