@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The zombie that Zombie.Create places half the time, and every score zombie. It hunts and
-/// loses its arms like any zombie; it has its own Create so Gunner.Create never reaches
-/// Zombie.Create.
+/// The zombie that Zombie.Create places half the time, and every score zombie. It loses its arms
+/// like any zombie, and hunts once the player is within ActivationRange rows; it has its own
+/// Create so Gunner.Create never reaches Zombie.Create.
 /// </summary>
 public class Gunner : Zombie
 {
@@ -23,5 +23,12 @@ public class Gunner : Zombie
 		gunner.curClaim = x;
 		
 		return gunner;
+	}
+	
+	/// <summary>No step while the player is more than ActivationRange rows away.</summary>
+	protected override Vector3 ChooseDirection() {
+		if (Mathf.Abs(player.SliceIndex() - slice.Index()) > ActivationRange())
+			return Vector3.zero;
+		return base.ChooseDirection();
 	}
 }
