@@ -4,8 +4,9 @@ using UnityEngine.UI;
 /// <summary>
 /// The player's part of the scene: the pickups (coin first, then speed, shield and magnet), the
 /// weapon pickups in the order Pickup asks for them (1 pistol, 3 shotgun, 5 rocket launcher) with
-/// their held models and projectiles, the player on the pickup layer, and the HUD's hearts and
-/// timer bars. The player's projectiles fly on their own layer, which never meets the player's.
+/// their held models and projectiles (the laser and the lightning gun sweep), the player on the
+/// pickup layer, and the HUD's hearts and timer bars. The player's projectiles fly on their own
+/// layer, which never meets the player's.
 /// </summary>
 public static partial class Scene
 {
@@ -21,8 +22,6 @@ public static partial class Scene
 		};
 		
 		GameObject bullet = PlayerProjectile("Bullet", 20f, false, null);
-		GameObject beam = PlayerProjectile("LaserBeam", 30f, false, null);
-		GameObject bolt = PlayerProjectile("Bolt", 25f, false, null);
 		GameObject rocket = PlayerProjectile("Rocket", 12f, true, RocketBlast());
 		
 		pf.weaponPickupPrefabs = new Object[] {
@@ -30,9 +29,9 @@ public static partial class Scene
 			Gun("Pistol", WeaponType.Pistol, bullet, 1, 0.3f, 12f, 1, 0f, SoundType.BOOP),
 			Gun("M16", WeaponType.M16, bullet, 1, 0.1f, 30f, 1, 0f, SoundType.BOOP),
 			Gun("Shotgun", WeaponType.Shotgun, bullet, 1, 0.6f, 8f, 3, 30f, SoundType.BOOP),
-			Gun("Laser", WeaponType.Laser, beam, 2, 0.25f, 15f, 1, 0f, SoundType.BOOP),
+			Beam("Laser", WeaponType.Laser, DestructionEffect.Laser, 2, 0.25f, 15f),
 			Gun("RPG", WeaponType.RPG, rocket, 5, 1f, 3f, 1, 0f, SoundType.GRENADE),
-			Gun("Lightning", WeaponType.Lightning, bolt, 2, 0.4f, 10f, 1, 0f, SoundType.BOOP)
+			Beam("Lightning", WeaponType.Lightning, DestructionEffect.Electricity, 2, 0.4f, 10f)
 		};
 	}
 	
@@ -126,6 +125,17 @@ public static partial class Scene
 		gun.spreadAngle = spread;
 		gun.shootSoundType = sound;
 		return gun.gameObject;
+	}
+	
+	/// <summary>The laser and the lightning gun sweep their reach as the chainsaw does, so their kills
+	/// melt or shock; each attack burns a round.</summary>
+	static GameObject Beam(string name, WeaponType type, DestructionEffect effect, int damage, float period, float ammo) {
+		MeleeWeapon beam = WeaponPickup<MeleeWeapon>(name, type, damage, period, ammo, 10f);
+		beam.destructionEffect = effect;
+		beam.radius = 0.1f;
+		beam.stoppingPower = 1f;
+		beam.attackBurnRate = 1f;
+		return beam.gameObject;
 	}
 	
 	static GameObject Chainsaw() {
