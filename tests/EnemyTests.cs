@@ -1,3 +1,4 @@
+using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -59,6 +60,14 @@ public class EnemyTests
 		Projectile p = ((GameObject)Object.Instantiate(bullet)).GetComponent<Projectile>();
 		p.Init(from, direction, damage, 0.2f);
 		return p;
+	}
+
+	// The player takes the weapon pickup put on it and fires it with an attached pad's button.
+	static void HoldAndFire(int weapon) {
+		PrefabFactory.Instance.CreateWeaponPickup(weapon).transform.position = MainPlayer.Instance.transform.position;
+		InputDevice pad = new InputDevice();
+		InputManager.Attach(pad);
+		pad.Button(0).SetValue(1f);
 	}
 
 	[Fact]
@@ -155,6 +164,20 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void TheLaserMeltsWhatItKillsAndTheLightningGunShocksIt() {
+		foreach (int weapon in new[] { 4, 6 }) {
+			StartRun(8);
+			Gunner zombie = Gunner.Create(Row(2), 5);
+			zombie.MakeTutorialEnemy();
+			Gibs head = zombie.headTransform.GetComponent<Gibs>();
+			HoldAndFire(weapon);
+			Assert.True(RunUntil(2f, () => zombie == null));
+			Assert.Equal(weapon == 4, head.GetComponent<Melter>().IsMelting());
+			Assert.Equal(weapon == 6, Find<ZombieShockEffect>() != null);
+		}
+	}
+
+	[Fact]
 	public void AnExplosionKillsAnEnemyButOnlyThePlayersBlastCountsAKill() {
 		StartRun(13);
 		Gunner near = Gunner.Create(Row(2), FreeNear(Row(2), 1)), far = Gunner.Create(Row(2), FreeNear(Row(2), 8));
@@ -204,12 +227,17 @@ public class EnemyTests
 		Assert.True(Vector3.Dot(spit.transform.forward, toPlayer) > 0f);
 	}
 
-	[Fact]
-	public void TheTurretRisesFiresFromEachEmitterAndDiesToHitsOnlyWhileUp() {
+	// A camp turret on a later run, with the zombies of the rows about cleared off.
+	static Turret PlaceTurret() {
 		StartRun(8);
 		Camp.CreateInteriorTurret(20, new bool[10]);
 		ClearEnemies();
-		Turret turret = Find<Turret>();
+		return Find<Turret>();
+	}
+
+	[Fact]
+	public void TheTurretRisesFiresFromEachEmitterAndDiesToHitsOnlyWhileUp() {
+		Turret turret = PlaceTurret();
 		GameObject top = turret.turretTop;
 		int kills = Kills();
 
@@ -226,6 +254,16 @@ public class EnemyTests
 		Host.Run(0.2f);
 		Assert.True(top == null);
 		Assert.Equal(kills + 1, Kills());
+	}
+
+	[Fact]
+	public void AHeldGunsShotKillsARaisedTurretTop() {
+		Turret turret = PlaceTurret();
+		GameObject top = turret.turretTop;
+		// Two rows straight ahead of the player, who fires a pistol at it.
+		turret.transform.position = new Vector3(5f, 0f, 2f);
+		HoldAndFire(1);
+		Assert.True(RunUntil(8f, () => top == null));
 	}
 
 	[Fact]
