@@ -79,7 +79,6 @@ public static partial class Scene
 		return go;
 	}
 	
-	/// <summary>A blank sound of the given name.</summary>
 	/// <summary>A named clip of the given length, added to anim.</summary>
 	public static AnimationClip AnimClip(Animation anim, string name, float length) {
 		AnimationClip clip = new AnimationClip();
@@ -89,6 +88,7 @@ public static partial class Scene
 		return clip;
 	}
 	
+	/// <summary>A blank sound of the given name.</summary>
 	public static AudioClip Clip(string name) {
 		AudioClip clip = new AudioClip();
 		clip.name = name;
