@@ -65,6 +65,7 @@ public class PlayerTests
 		HeartScript hearts = Object.FindObjectOfType<HeartScript>();
 		Camera cam = Object.FindObjectOfType<GameCamera>().camera;
 		float size = cam.orthographicSize;
+		Assert.False(hearts.bloodAnim.isPlaying);
 		WalkForward(3);
 		WalkForward(-1);
 		Assert.Equal(3, GameData.GetScore());

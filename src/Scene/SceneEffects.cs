@@ -106,6 +106,7 @@ public static partial class Scene
 		};
 		foreach (ParticleSystem ps in tc.sparks) {
 			ps.playOnAwake = false;
+			Spark(ps);
 		}
 		pf.teslaCoilPrefab = coil;
 		
@@ -167,6 +168,7 @@ public static partial class Scene
 		pole.sparkAudioSource.clip = Clip("Spark");
 		pole.sparkAudioSource.playOnAwake = false;
 		pole.sparkParticles = EffectParticles(go, "Sparks", false);
+		Spark(pole.sparkParticles.particleSystem);
 		pole.shockParticles = EffectParticles(go, "Shock", false);
 		pole.smokeParticles = EffectParticles(go, "Smoke", false);
 		GameObject damage = Child(go, "Damage");
@@ -177,6 +179,12 @@ public static partial class Scene
 		pole.shockAudioSource.playOnAwake = false;
 		pole.shockLight = damage.AddComponent<Light>();
 		return go;
+	}
+	
+	/// <summary>A spark is one short burst per Play; the coil and the poles time the next.</summary>
+	static void Spark(ParticleSystem ps) {
+		ps.loop = false;
+		ps.duration = 0.1f;
 	}
 	
 	static ParticleFix EffectParticles(GameObject parent, string name, bool playOnAwake) {

@@ -76,10 +76,11 @@ public static partial class Scene
 		go.AddComponent<Rigidbody>();
 		Box(go, Vector3.zero, new Vector3(0.3f, 0.3f, 0.3f), false);
 		go.AddComponent<MeshRenderer>();
-		go.AddComponent<Burner>();
+		go.AddComponent<Burner>().fires = new ParticleFix[] { EffectParticles(go, "Fire", false) };
 		Melter melter = go.AddComponent<Melter>();
-		melter.particles = new ParticleFix[0];
-		melter.lights = new Light[0];
+		melter.particles = new ParticleFix[] { EffectParticles(go, "Melt", false) };
+		melter.lights = new Light[] { Child(go, "MeltGlow").AddComponent<Light>() };
+		melter.lights[0].enabled = false;
 		Gibs gibs = go.AddComponent<Gibs>();
 		gibs.startAsleep = true;
 		gibs.ttl = 3.0f;

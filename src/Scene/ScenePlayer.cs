@@ -56,6 +56,7 @@ public static partial class Scene
 		GameObject blood = Child(hearts, "Blood");
 		Animation bleed = blood.AddComponent<Animation>();
 		bleed.clip = AnimClip(bleed, "Bleed", 0.5f);
+		bleed.playAutomatically = false;
 		HeartScript heartScript = hearts.AddComponent<HeartScript>();
 		heartScript.heart1 = Child(hearts, "Heart1");
 		heartScript.heart2 = Child(hearts, "Heart2");
