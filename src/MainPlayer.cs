@@ -305,6 +305,9 @@ public class MainPlayer : MonoBehaviour {
 		}
 		
 		if (character != null) {
+			if (burnt()) {
+				character.Char();
+			}
 			character.Die(DeathState.Damage);
 			character.Hide();
 			playClip(character.DeathAudio());
@@ -312,6 +315,22 @@ public class MainPlayer : MonoBehaviour {
 		
 		GameCamera.DoDeathEffect();
 		GameData.SubmitScore(farthestRow);
+	}
+	
+	/// <summary>
+	/// Whether the player touches fire or electricity: a flame, a burning car, a barrel (always
+	/// lit), a tesla ground shock or a pole's shock. The volumes that harm on their own call
+	/// Damage, so the death looks at what touches the player rather than at who called.
+	/// </summary>
+	private bool burnt() {
+		foreach (Collider c in Physics.OverlapSphere(transform.position + Vector3.up*0.5f, 0.5f)) {
+			Car car = c.GetComponent<Car>();
+			if (c.GetComponent<PlayerDamagingCollider>() != null || (car != null && car.IsBurning()) || c.GetComponent<RollingBarrel>() != null
+				|| c.GetComponentInParent<GroundShockEffect>() != null || c.GetComponent<Shocker>() != null) {
+				return true;
+			}
+		}
+		return false;
 	}
 	
 	private void advanceHurt() {

@@ -174,19 +174,13 @@ public class EffectTests
 		GameObject go = PrefabFactory.Instance.CreatePole(0);
 		go.transform.position = new Vector3(4f, 0f, 40f);
 		Pole pole = go.GetComponent<Pole>();
-		GameObject crate = new GameObject("Crate");
-		crate.transform.position = new Vector3(5f, 0f, 40f);
-		Scene.Box(crate, new Vector3(0f, 0.5f, 0f), new Vector3(0.8f, 1f, 0.8f), true);
-		ObstacleShaker shaker = crate.AddComponent<ObstacleShaker>();
-		shaker.shakeAnimation = crate.AddComponent<Animation>();
-		shaker.shakeAnimation.playAutomatically = false;
-		AnimationClip shake = new AnimationClip();
-		shake.name = "Shake";
-		shake.length = 1f;
-		shaker.shakeAnimation.clip = shake;
+		// a wall of the town's pole rows
+		Object wall = ((GameObject)PrefabFactory.Instance.slicePrefabs[10]).GetComponent<Slice>().fencePrefabs[0];
+		ObstacleShaker shaker = ((GameObject)Object.Instantiate(wall, new Vector3(5f, 0f, 40f), Quaternion.identity)).GetComponent<ObstacleShaker>();
 		
 		Host.Step(frame);
 		Assert.False(pole.damageBox.enabled);
+		Assert.False(shaker.shakeAnimation.isPlaying);
 		Assert.NotNull(Await(() => pole.damageBox.enabled ? pole : null, 5.1f));
 		Assert.True(pole.shockLight.enabled);
 		Host.Step(frame);
@@ -222,22 +216,16 @@ public class EffectTests
 		Harness.Load(1);
 		GameData.lowQualityMode = 1;
 		try {
-			GameObject model = new GameObject("Model");
-			model.AddComponent<HighQualityModel>();
-			GameObject sparks = new GameObject("Sparks");
-			sparks.AddComponent<ParticleSystem>().Stop();
-			ParticleFix fix = sparks.AddComponent<ParticleFix>();
-			fix.disableOnLowQuality = true;
-			fix.Play();
-			Assert.False(fix.IsPlaying());
-			fix.disableOnLowQuality = false;
-			fix.Play();
-			Assert.True(fix.IsPlaying());
+			Object bush = ((GameObject)PrefabFactory.Instance.slicePrefabs[(int)Slice.SliceType.Woods]).GetComponent<Slice>().exteriorPrefabs[2];
+			GameObject model = (GameObject)Object.Instantiate(bush);
+			ParticleFix fire = ((GameObject)Object.Instantiate(PrefabFactory.Instance.burningCarPrefabs[0])).GetComponentInChildren<ParticleFix>();
+			Assert.False(fire.IsPlaying());
 			Harness.Run(2 * frame);
 			Assert.True(model == null);
 		} finally {
 			GameData.lowQualityMode = 0;
 		}
+		Assert.True(((GameObject)Object.Instantiate(PrefabFactory.Instance.burningCarPrefabs[0])).GetComponentInChildren<ParticleFix>().IsPlaying());
 	}
 	
 	// Job 6

@@ -100,6 +100,14 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void AGrenadeThatComesDownLandsOnTheRowAndBlowsUpThere() {
+		StartRun(3);
+		Grenade.Create(new Vector3(5f, 1.4f, 2f), Quaternion.identity);
+		Assert.True(RunUntil(1f, () => Find<PlayerHarmingExplosion>() != null));
+		Assert.InRange(Find<PlayerHarmingExplosion>().transform.position.y - Row(2).SurfaceHeight(), 0f, 0.2f);
+	}
+
+	[Fact]
 	public void ProjectilesAndMeleeTakeArmsOffThenKillAndTheKillIsRecorded() {
 		StartRun(4);
 		Slice row = Row(1);

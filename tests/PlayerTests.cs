@@ -81,6 +81,7 @@ public class PlayerTests
 		int top = GameData.GetTopScore();
 		p.Damage(5, false);
 		Assert.True(p.IsDead());
+		Assert.NotEqual(Color.black, p.GetComponentInChildren<Character>().body.renderer.material.color);
 		Assert.Equal(0, GameData.playerHealth);
 		Assert.Equal(Mathf.Max(top, 3), GameData.GetTopScore());
 		Harness.Run(1f);
@@ -113,6 +114,17 @@ public class PlayerTests
 		AtPlayer<Car>(car.gameObject, Vector3.zero);
 		Harness.Run(0.1f);
 		Assert.Equal(3 - direct, GameData.playerHealth);
+	}
+	
+	[Fact]
+	public void APlayerKilledByATeslaShockIsCharred() {
+		MainPlayer p = Load();
+		p.Damage(3, true);
+		Harness.Run(2f);
+		GroundShockEffect.Create(p.transform.position, 0.4f);
+		Harness.Run(0.1f);
+		Assert.True(p.IsDead());
+		Assert.Equal(Color.black, p.GetComponentInChildren<Character>().body.renderer.material.color);
 	}
 	
 	// Job 3

@@ -69,7 +69,7 @@ public static partial class Scene
 		GameObject burningCar = Prefab("BurningCar");
 		Box(burningCar, new Vector3(0.5f, 0.5f, 0f), new Vector3(2f, 1f, 0.8f), false);
 		burningCar.AddComponent<Obstacle>().piercing = Piercing.Metal;
-		EffectParticles(burningCar, "Fire", true);
+		EffectParticles(burningCar, "Fire", true).disableOnLowQuality = true;
 		pf.burningCarPrefabs = new Object[] { burningCar };
 		
 		GameObject flippedCar = Prefab("FlippedCar");

@@ -312,7 +312,7 @@ public static partial class Scene
 	static GameObject MakeTurretExplosion() {
 		GameObject go = Prefab("TurretExplosion");
 		go.AddComponent<Light>();
-		go.AddComponent<DestroyAfter>().time = 1.0f;
+		go.AddComponent<DestroyIn>().time = 1.0f;
 		return go;
 	}
 }

@@ -3,16 +3,20 @@ using UnityEngine;
 /// <summary>
 /// The level's prefabs: one slice prefab per slot of PrefabFactory.slicePrefabs, numbered as the
 /// factories, Slice.SliceType and PrefabFactory.SliceType ask, each with its obstacle, fence,
-/// special and exterior lists and the ground part that alternates its look; and the props the
-/// factories place: logs, buildings, gas station pieces, the mausoleum, swing and fountain, the coil
-/// building's doors and roof pieces, and the tutorial's prompt triggers.
+/// special and exterior lists and the ground part that alternates its look and floors the row; and
+/// the props the factories place: logs, buildings, gas station pieces, the mausoleum, swing and
+/// fountain, the coil building's doors and roof pieces, and the tutorial's prompt triggers.
 /// </summary>
 public static partial class Scene
 {
 	// Layer of everything that blocks a throw or a spit.
 	const int levelObstructionLayer = 10;
+	// Layer of the rows' floors, which the player's projectiles pass and no cast looks for.
+	const int groundLayer = 12;
 	
 	static partial void BuildLevelPrefabs(PrefabFactory pf) {
+		Physics.IgnoreLayerCollision(groundLayer, playerProjectileLayer);
+		
 		// even rows and odd rows
 		Material[] grass = { LevelMaterial(new Color(0.45f, 0.7f, 0.3f)), LevelMaterial(new Color(0.4f, 0.62f, 0.27f)) };
 		Material[] paved = { LevelMaterial(new Color(0.6f, 0.6f, 0.6f)), LevelMaterial(new Color(0.55f, 0.55f, 0.55f)) };
@@ -23,9 +27,13 @@ public static partial class Scene
 			Weighted(LevelObstacle("Bush", Piercing.None), 2, false),
 			Weighted(LevelObstacle("Tent", Piercing.Flesh), 1, true)
 		};
-		Object[] woodsExterior = { Prefab("ForestTree"), Prefab("ForestRock"), Prefab("ForestBush") };
+		// the bushes are left out in low quality mode
+		GameObject bush = Prefab("ForestBush");
+		bush.AddComponent<HighQualityModel>();
+		Object[] woodsExterior = { Prefab("ForestTree"), Prefab("ForestRock"), bush };
 		Object[] grassFence = { LevelObstacle("WoodFence", Piercing.Wood) };
-		Object[] townFence = { LevelObstacle("TownWall", Piercing.Metal) };
+		// the town's pole rows are walled in by these, beside the poles on the end lanes
+		Object[] townFence = { Shaking(LevelObstacle("TownWall", Piercing.Metal)) };
 		Object[] sidewalk = { Prefab("Sidewalk") };
 		
 		pf.slicePrefabs = new Object[28];
@@ -199,6 +207,9 @@ public static partial class Scene
 		GameObject go = Prefab("Slice_" + name);
 		GameObject ground = Child(go, "Ground");
 		ground.AddComponent<MeshRenderer>();
+		// the floor of the row's ten columns, its top at the surface: what falls on the row lands there
+		ground.layer = groundLayer;
+		Box(ground, new Vector3(4.5f, -0.5f, 0f), new Vector3(10f, 1f, 1f), false);
 		T slice = go.AddComponent<T>();
 		slice.obstaclePrefabs = obstacles;
 		slice.fencePrefabs = fences;
@@ -252,6 +263,15 @@ public static partial class Scene
 		Box(go, new Vector3(0f, 0.5f, 0f), new Vector3(0.9f, 1f, 0.9f), false);
 		go.AddComponent<Obstacle>().piercing = piercing;
 		return go;
+	}
+	
+	/// <summary>The obstacle shakes when a pole's shock reaches it.</summary>
+	static GameObject Shaking(GameObject obstacle) {
+		ObstacleShaker shaker = obstacle.AddComponent<ObstacleShaker>();
+		shaker.shakeAnimation = obstacle.AddComponent<Animation>();
+		shaker.shakeAnimation.playAutomatically = false;
+		shaker.shakeAnimation.clip = AnimClip(shaker.shakeAnimation, "Shake", 0.5f);
+		return obstacle;
 	}
 	
 	static ProbabilisticPrefab Weighted(Object prefab, int weight, bool unique) {

@@ -23,7 +23,7 @@ public static partial class Scene
 		GameObject bullet = PlayerProjectile("Bullet", 20f, false, null);
 		GameObject beam = PlayerProjectile("LaserBeam", 30f, false, null);
 		GameObject bolt = PlayerProjectile("Bolt", 25f, false, null);
-		GameObject rocket = PlayerProjectile("Rocket", 12f, true, RocketBlast());
+		GameObject rocket = RocketTrail(PlayerProjectile("Rocket", 12f, true, RocketBlast()));
 		
 		pf.weaponPickupPrefabs = new Object[] {
 			Chainsaw(),
@@ -178,6 +178,16 @@ public static partial class Scene
 		p.hitObject = hitObject;
 		p.projectileComponents = new ProjectileComponent[0];
 		return go;
+	}
+	
+	/// <summary>
+	/// The rocket's trail spins behind it; it is kept at level 0, the level ProjectileWeapon fires at.
+	/// </summary>
+	static GameObject RocketTrail(GameObject rocket) {
+		ProjectileComponent trail = EffectParticles(rocket, "Trail", true).gameObject.AddComponent<ProjectileComponent>();
+		trail.rotationRate = new Vector3(0f, 0f, 360f);
+		rocket.GetComponent<Projectile>().projectileComponents = new ProjectileComponent[] { trail };
+		return rocket;
 	}
 	
 	/// <summary>The rocket's blast blows up cars and kills enemies it touches, but spares the player.</summary>

@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEngine.Physics: moves rigidbodies, reports trigger and collision
-// enters between collider world boxes each frame, and answers Linecast / SphereCastAll against
-// those boxes. No contact response: bodies pass through each other.
+// enters between collider world boxes each frame, and answers Linecast / SphereCastAll /
+// OverlapSphere against those boxes. The only contact response is landing: a falling body that
+// comes down from above onto the top of a static (Rigidbody-less) solid collider is set on that
+// top and sleeps; otherwise bodies pass through each other.
 using System;
 using System.Collections.Generic;
 
@@ -78,6 +80,16 @@ namespace UnityEngine
 				Vector3 p = Vector3.Max(b.min, Vector3.Min(b.max, origin + dir * t));
 				hits.Add(new RaycastHit { hitCollider = b.c, point = p, distance = t });
 			}
+			return hits.ToArray();
+		}
+
+		/// <summary>Every enabled collider on the mask's layers whose box the sphere touches.</summary>
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		{
+			List<Collider> hits = new List<Collider>();
+			foreach (Box b in Boxes(layerMask, false))
+				if ((Vector3.Max(b.min, Vector3.Min(b.max, position)) - position).sqrMagnitude < radius * radius)
+					hits.Add(b.c);
 			return hits.ToArray();
 		}
 
@@ -169,6 +181,26 @@ namespace UnityEngine
 				{
 					Send(a, "OnCollisionEnter", new Collision(b.c));
 					Send(b, "OnCollisionEnter", new Collision(a.c));
+				}
+			}
+
+			foreach (Box a in boxes)
+				if (a.rb != null && !a.rb.destroyed && !a.rb.isKinematic && !a.c.isTrigger && a.rb.velocity.y < 0f)
+					Land(a, boxes, dt);
+		}
+
+		/// <summary>Sets a body whose middle was above a static solid top it now overlaps on that top,
+		/// asleep.</summary>
+		static void Land(Box a, List<Box> boxes, float dt)
+		{
+			foreach (Box b in boxes)
+			{
+				if (b.rb == null && !b.c.isTrigger && Overlap(a, b) && !GetIgnoreLayerCollision(a.c.go.layer, b.c.go.layer)
+					&& (a.min.y + a.max.y) * 0.5f - a.rb.velocity.y * dt >= b.max.y)
+				{
+					a.rb.transform.position += Vector3.up * (b.max.y - a.min.y);
+					a.rb.Sleep();
+					return;
 				}
 			}
 		}

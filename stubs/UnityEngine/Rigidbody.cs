@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Rigidbody: a body that Physics moves each frame by its
-// velocity (and gravity); it does not bounce off or rest on other colliders.
+// velocity (and gravity); it does not bounce, and rests only where it lands on a static top.
 namespace UnityEngine
 {
 	public sealed class Rigidbody : Component
