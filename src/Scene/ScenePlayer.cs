@@ -22,7 +22,7 @@ public static partial class Scene
 		};
 		
 		GameObject bullet = PlayerProjectile("Bullet", 20f, false, null);
-		GameObject rocket = PlayerProjectile("Rocket", 12f, true, RocketBlast());
+		GameObject rocket = RocketTrail(PlayerProjectile("Rocket", 12f, true, RocketBlast()));
 		
 		pf.weaponPickupPrefabs = new Object[] {
 			Chainsaw(),
@@ -55,6 +55,7 @@ public static partial class Scene
 		GameObject blood = Child(hearts, "Blood");
 		Animation bleed = blood.AddComponent<Animation>();
 		bleed.clip = AnimClip(bleed, "Bleed", 0.5f);
+		bleed.playAutomatically = false;
 		HeartScript heartScript = hearts.AddComponent<HeartScript>();
 		heartScript.heart1 = Child(hearts, "Heart1");
 		heartScript.heart2 = Child(hearts, "Heart2");
@@ -187,6 +188,16 @@ public static partial class Scene
 		p.hitObject = hitObject;
 		p.projectileComponents = new ProjectileComponent[0];
 		return go;
+	}
+	
+	/// <summary>
+	/// The rocket's trail spins behind it; it is kept at level 0, the level ProjectileWeapon fires at.
+	/// </summary>
+	static GameObject RocketTrail(GameObject rocket) {
+		ProjectileComponent trail = EffectParticles(rocket, "Trail", true).gameObject.AddComponent<ProjectileComponent>();
+		trail.rotationRate = new Vector3(0f, 0f, 360f);
+		rocket.GetComponent<Projectile>().projectileComponents = new ProjectileComponent[] { trail };
+		return rocket;
 	}
 	
 	/// <summary>The rocket's blast blows up cars and kills enemies it touches, but spares the player.</summary>
