@@ -27,8 +27,9 @@ public class Gunner : Zombie
 	
 	/// <summary>No step while the player is more than ActivationRange rows away.</summary>
 	protected override Vector3 ChooseDirection() {
-		if (Mathf.Abs(player.SliceIndex() - slice.Index()) > ActivationRange())
+		if (Mathf.Abs(player.SliceIndex() - slice.Index()) > ActivationRange()) {
 			return Vector3.zero;
+		}
 		return base.ChooseDirection();
 	}
 }

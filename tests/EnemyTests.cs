@@ -266,9 +266,7 @@ public class EnemyTests
 
 	[Fact]
 	public void TheTurretsDiagonalVolleyFliesDiagonally() {
-		StartRun(8);
-		Camp.CreateInteriorTurret(20, new bool[10]);
-		ClearEnemies();
+		PlaceTurret();
 		System.Func<EnemyProjectile[]> diagonal = () => System.Array.FindAll(Object.FindObjectsOfType<EnemyProjectile>(),
 			b => Mathf.Abs(Mathf.Abs(b.transform.forward.x) - 0.7071f) < 0.01f && Mathf.Abs(Mathf.Abs(b.transform.forward.z) - 0.7071f) < 0.01f);
 		Assert.True(RunUntil(12f, () => diagonal().Length > 0));
