@@ -53,6 +53,7 @@ public class Slice : MonoBehaviour
 	protected int index;
 	
 	private bool[] claimed;
+	private bool[] previousPath = new bool[0];
 	private List<Enemy> enemies = new List<Enemy>();
 	private bool[] uniqueUsed;
 	
@@ -118,6 +119,7 @@ public class Slice : MonoBehaviour
 	/// row as it is.
 	/// </summary>
 	protected void SetTraversability(bool[] previousTraversability) {
+		previousPath = previousTraversability;
 		if (previousTraversability.Length == 0) {
 			return;
 		}
@@ -142,12 +144,22 @@ public class Slice : MonoBehaviour
 	/// <summary>
 	/// A column stays or becomes traversable when it can be stood on (walkable and not deadly) and
 	/// is joined, through such columns of this row, to a column that was traversable. Example:
-	/// walkable T T F T T with only column 4 traversable gives F F F T T.
+	/// walkable T T F T T with only column 4 traversable gives F F F T T. When no traversable
+	/// column can be stood on (a wall or the coil took the one the path started on), the path
+	/// starts from the previous row's traversable columns that can be.
 	/// </summary>
 	protected void ComputeTraversability() {
 		bool[] reached = new bool[traversability.Length];
+		bool[] seeds = traversability;
+		bool standing = false;
+		for (int i = 0; i < seeds.Length; i++) {
+			standing |= seeds[i] && canStand(i);
+		}
+		if (!standing && previousPath.Length == seeds.Length) {
+			seeds = previousPath;
+		}
 		for (int i = 0; i < traversability.Length; i++) {
-			if (!traversability[i] || !canStand(i)) {
+			if (!seeds[i] || !canStand(i)) {
 				continue;
 			}
 			for (int l = i; l >= 0 && canStand(l); l--) {

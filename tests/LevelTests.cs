@@ -79,9 +79,7 @@ public class LevelTests
 		Town.PickGasStationSide();
 		Graveyard.PickMausoleumPosition();
 		Prison.SetLength(6);
-		// (factory, whether the row ends with a path). A row's path starts on one column of the
-		// last row's; the rows that block columns wherever the path is (walls, the coil, the
-		// mausoleum, a turret or monster) may block that one.
+		// (factory, whether the row ends with a path)
 		var rows = new List<(Func<int, Slice>, bool)> {
 			(i => Woods.CreateWoods(i, p), true), (i => Woods.CreateCamp(i, p), true), (i => Water.Create(i, true, p), true),
 			(i => Clearing.CreateClearing(i, p), true),
@@ -93,16 +91,16 @@ public class LevelTests
 			(i => Road.CreateRegular(i, RoadDirection.Left), true), (i => Road.CreateEmergency(i, RoadDirection.Right), true),
 			(i => Road.CreateParked(i, RoadDirection.Left, p), true),
 			(i => Graveyard.CreateGraves(i, p), true), (i => Graveyard.CreateGraveFencing(i, p), true), (i => Graveyard.CreateBlank(i, p, true), true),
-			(i => Graveyard.CreateMausBorder(i, p), false), (i => Graveyard.CreateMausoleum(i, p), false),
+			(i => Graveyard.CreateMausBorder(i, p), true), (i => Graveyard.CreateMausoleum(i, p), true),
 			(i => Prison.CreateFirst(i), false), (i => Prison.CreateInterior(i), false), (i => Prison.CreateBlank(i), true), (i => Prison.CreateLast(i), false),
-			(i => Camp.CreateBlank(i, p), true), (i => Camp.CreateEntrance(i, p), false), (i => Camp.CreateInterior(i, p), false),
-			(i => Camp.CreateInteriorTurret(i, p), false), (i => Camp.CreateInteriorBlank(i, p), true), (i => Camp.CreateExit(i, p), false),
+			(i => Camp.CreateBlank(i, p), true), (i => Camp.CreateEntrance(i, p), false), (i => Camp.CreateInterior(i, p), true),
+			(i => Camp.CreateInteriorTurret(i, p), true), (i => Camp.CreateInteriorBlank(i, p), true), (i => Camp.CreateExit(i, p), false),
 			(i => PowerPlant.CreateBlank(i, p), true), (i => PowerPlant.CreateEntrance(i, p), true), (i => PowerPlant.CreateInterior(i, p, true, false), true),
-			(i => PowerPlant.CreateInterior(i, p, false, true), false), (i => PowerPlant.CreateInteriorBlank(i, p), true), (i => PowerPlant.StartWalkways(i, p), true),
+			(i => PowerPlant.CreateInterior(i, p, false, true), true), (i => PowerPlant.CreateInteriorBlank(i, p), true), (i => PowerPlant.StartWalkways(i, p), true),
 			(i => PowerPlantPlatforms.CreateWalkways(i, p, true), true), (i => PowerPlantPlatforms.CreatePlatform(i, p), false),
 			(i => PowerPlant.EndWalkways(i, p), true), (i => PowerPlant.CreateExit(i, p), true),
-			(i => Tesla.CreateBlank(i, p), true), (i => Tesla.CreateEntrance(i, p), true), (i => Tesla.CreateInterior(i, p, false), false),
-			(i => Tesla.CreateTeslaCoil(i, p, true), false), (i => Tesla.CreateInterior(i, p, true), false), (i => Tesla.CreateExit(i, p), true),
+			(i => Tesla.CreateBlank(i, p), true), (i => Tesla.CreateEntrance(i, p), true), (i => Tesla.CreateInterior(i, p, false), true),
+			(i => Tesla.CreateTeslaCoil(i, p, true), true), (i => Tesla.CreateInterior(i, p, true), true), (i => Tesla.CreateExit(i, p), true),
 			(i => Tutorial.CreateCenterPath(i), true), (i => Tutorial.CreateFirstKinkPre(i), true), (i => Tutorial.CreateFirstKink(i), true),
 			(i => Tutorial.CreateFirstKinkPost(i), true), (i => Tutorial.CreateFirstPath(i), true), (i => Tutorial.CreateFirstPathPistol(i), true),
 			(i => Tutorial.CreateSecondKinkPre(i), true), (i => Tutorial.CreateSecondKink(i), true), (i => Tutorial.CreateSecondKinkPost(i), true),
