@@ -94,7 +94,7 @@ public class EnemyTests
 		StartRun(3);
 		Grenadier.Create(Row(3), FreeNear(Row(3), 5));
 		Assert.True(RunUntil(3f, () => Find<Grenade>() != null));
-		Assert.True(RunUntil(1f, () => Find<PlayerHarmingExplosion>() != null));
+		Assert.True(RunUntil(3f, () => Find<PlayerHarmingExplosion>() != null));
 		PlayerHarmingExplosion blast = Find<PlayerHarmingExplosion>();
 		Assert.True(blast.transform.position.z < 2f);
 
@@ -109,11 +109,13 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void AGrenadeThatComesDownLandsOnTheRowAndBlowsUpThere() {
+	public void AGrenadeThrownFromFarLandsOnTheRowAndBlowsUpThere() {
 		StartRun(3);
-		Grenade.Create(new Vector3(5f, 1.4f, 2f), Quaternion.identity);
-		Assert.True(RunUntil(1f, () => Find<PlayerHarmingExplosion>() != null));
-		Assert.InRange(Find<PlayerHarmingExplosion>().transform.position.y - Row(2).SurfaceHeight(), 0f, 0.2f);
+		Grenadier.Create(Row(5), FreeNear(Row(5), 5));
+		Assert.True(RunUntil(3f, () => Find<Grenade>() != null));
+		Assert.True(RunUntil(3f, () => Find<PlayerHarmingExplosion>() != null));
+		PlayerHarmingExplosion blast = Find<PlayerHarmingExplosion>();
+		Assert.InRange(blast.transform.position.y - MapGenerator.Instance.SliceAt(blast.transform.position.z).SurfaceHeight(), 0f, 0.2f);
 	}
 
 	[Fact]
@@ -225,14 +227,16 @@ public class EnemyTests
 		StartRun(7);
 		Slice platforms = PowerPlantPlatforms.CreatePlatform(5, new bool[10]);
 		TadpoleMonster tadpole = TadpoleMonster.Create(platforms);
-		Assert.True(RunUntil(8f, () => Find<EnemyProjectile>() != null));
+		// the spit, not a bolt of a turret further up the map
+		System.Func<EnemyProjectile> spitOut = () => System.Array.Find(Object.FindObjectsOfType<EnemyProjectile>(),
+			e => Vector3.Distance(e.transform.position, tadpole.transform.position) < 2f);
+		Assert.True(RunUntil(8f, () => spitOut() != null));
 		int x = Mathf.RoundToInt(tadpole.transform.position.x);
 		Assert.Equal(x, tadpole.transform.position.x);
 		Assert.False(platforms.IsFree(x));
 		Vector3 toPlayer = MainPlayer.Instance.transform.position - tadpole.transform.position;
 		Assert.True(Vector3.Dot(tadpole.transform.forward, toPlayer) < 0f);
-		EnemyProjectile spit = Find<EnemyProjectile>();
-		Assert.True(Vector3.Dot(spit.transform.forward, toPlayer) > 0f);
+		Assert.True(Vector3.Dot(spitOut().transform.forward, toPlayer) > 0f);
 	}
 
 	// A camp turret on a later run, with the zombies of the rows about cleared off.

@@ -120,7 +120,6 @@ public static partial class Scene
 		body.mass = 6.0f;
 		Box(go, Vector3.zero, new Vector3(0.2f, 0.2f, 0.2f), false);
 		Grenade grenade = go.AddComponent<Grenade>();
-		grenade.ttl = 0.9f;
 		grenade.explosionEffect = explosion;
 		return go;
 	}
