@@ -12,7 +12,11 @@ public class AnimatedFloater : Floater
 		lastPosition = transform.position;
 	}
 	
+	/// <summary>
+	/// While the game is paused the platform's animation (on the platform above) holds still.
+	/// </summary>
 	protected override void Update() {
+		transform.parent.animation.enabled = GameData.gameState != GameState.PAUSED;
 		if (GameData.gameState == GameState.PAUSED) {
 			return;
 		}

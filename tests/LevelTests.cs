@@ -216,6 +216,26 @@ public class LevelTests
 	}
 	
 	[Fact]
+	public void APausedPlatformHoldsStillAndThePlayerOnItStaysOnAfterResume() {
+		MainPlayer player = StartRun(8);
+		Floater platform = ((Liquid)PowerPlantPlatforms.CreatePlatform(2, new bool[10])).floaters[0];
+		Host.Step(frame);
+		Host.Step(frame);
+		player.transform.position = platform.transform.position;
+		GameController game = UnityEngine.Object.FindObjectOfType<GameController>();
+		game.Pause(true);
+		float x = platform.transform.position.x;
+		Host.Run(2f);
+		Assert.Equal(x, platform.transform.position.x);
+		game.Pause(false);
+		for (float t = 0f; t < 1f; t += frame) {
+			Host.Step(frame);
+			Assert.True(platform.Covers(player.transform.position.x));
+		}
+		Assert.False(player.IsDead());
+	}
+	
+	[Fact]
 	public void APickupsColumnIsFreedWhenItIsTakenOrGone() {
 		MainPlayer player = StartRun(9);
 		Graveyard.PickMausoleumPosition();
