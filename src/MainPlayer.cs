@@ -305,11 +305,15 @@ public class MainPlayer : MonoBehaviour {
 		}
 		
 		if (character != null) {
-			if (burnt()) {
+			// a death by fire or electricity leaves the charred body in view
+			bool charred = burnt();
+			if (charred) {
 				character.Char();
 			}
 			character.Die(DeathState.Damage);
-			character.Hide();
+			if (!charred) {
+				character.Hide();
+			}
 			playClip(character.DeathAudio());
 		}
 		

@@ -124,7 +124,9 @@ public class PlayerTests
 		GroundShockEffect.Create(p.transform.position, 0.4f);
 		Harness.Run(0.1f);
 		Assert.True(p.IsDead());
-		Assert.Equal(Color.black, p.GetComponentInChildren<Character>().body.renderer.material.color);
+		Renderer body = p.GetComponentInChildren<Character>().body.renderer;
+		Assert.Equal(Color.black, body.material.color);
+		Assert.True(body.enabled);
 	}
 	
 	// Job 3
