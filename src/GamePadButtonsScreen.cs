@@ -9,6 +9,7 @@ public class GamePadButtonsScreen : MonoBehaviour {
 		// Once the hints have been seen, this screen removes itself.
 		if(PlayerPrefs.HasKey("seenButtonControls")){
 			Destroy(gameObject);
+			return;
 		}
 		
 		

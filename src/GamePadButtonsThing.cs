@@ -24,8 +24,9 @@ public class GamePadButtonsThing : MonoBehaviour {
 			|| InControl.InputManager.ActiveDevice.RightStick.WasPressed 
 			|| InControl.InputManager.ActiveDevice.DPad.WasPressed){
 			
-			// Input closes the panel only after the grace time.
+			// Input closes the panel only after the grace time; the hints count as seen from then.
 			if(Time.time > dismissTime){
+				PlayerPrefs.SetInt("seenButtonControls", 1);
 				gameObject.SetActive(false);
 			}
 			

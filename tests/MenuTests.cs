@@ -134,6 +134,7 @@ public class MenuTests
 		Host.Step(frame);
 		Host.Step(frame);
 		Assert.False(panel.activeSelf);
+		Assert.True(PlayerPrefs.HasKey("seenButtonControls"));
 	}
 	
 	[Fact]
@@ -142,6 +143,10 @@ public class MenuTests
 		PlayerPrefs.SetInt("seenButtonControls", 1);
 		GamePadButtonsScreen screen = Object.FindObjectOfType<GamePadButtonsScreen>();
 		GameObject panel = screen.gamePadButtonsObj;
+		// even a button held from the first frame shows no hints
+		InputDevice pad = new InputDevice();
+		InputManager.Attach(pad);
+		pad.Button(0).SetValue(1f);
 		Host.Step(frame);
 		Host.Step(frame);
 		Assert.True(screen == null);
