@@ -39,11 +39,12 @@ public static class Program
 		if (args.Length > 1) {
 			UnityEngine.Random.seed = seed;
 		}
-		int frames = Math.Max((int)Math.Ceiling(seconds / frame - 1e-3), moves.Length * stepFrames);
+		// at least one frame, so the board is laid
+		int frames = Math.Max(Math.Max((int)Math.Ceiling(seconds / frame - 1e-3), 1), moves.Length * stepFrames);
 		Play(moves, frames);
 		
 		float played = frames * frame;
-		Console.WriteLine("after " + played.ToString("0.##", CultureInfo.InvariantCulture) + " s; columns 0-9: # blocked  ~ deadly  . traversable  _ open  Z enemy  $ pickup  P player  = floater");
+		Console.WriteLine("after " + played.ToString("0.##", CultureInfo.InvariantCulture) + " s; columns 0-9: # blocked  ~ deadly  . traversable  _ open  Z enemy  C car  $ pickup  P player  = floater");
 		for (int i = 19; i >= 0; i--) {
 			Slice slice = MapGenerator.Instance.SliceAtIndex(i);
 			if (slice != null) {
@@ -107,6 +108,9 @@ public static class Program
 			else if (Stands<Enemy>(x, z)) {
 				cells.Append('Z');
 			}
+			else if (Drives(x, z)) {
+				cells.Append('C');
+			}
 			else if (Stands<Pickup>(x, z)) {
 				cells.Append('$');
 			}
@@ -132,7 +136,7 @@ public static class Program
 	/// <summary>
 	/// What the HUD shows: score and best, coins, hearts, the weapon held (it rides on the player)
 	/// with its ammo, the timed pickups running on the player, paused or not (with the countdown
-	/// while it shows), dead or not.
+	/// while it shows), dead or not, and the gamepad hints while they show.
 	/// </summary>
 	static string Hud() {
 		MainPlayer player = MainPlayer.Instance;
@@ -150,7 +154,22 @@ public static class Program
 			+ "  pickups " + (pickups.Count > 0 ? string.Join(", ", pickups) : "none")
 			+ "  " + (GameData.gameState == GameState.PAUSED ? "paused" : "running")
 			+ (Scene.countDown.gameObject.activeSelf ? " (countdown " + Scene.countDown.textObj.text + ")" : "")
-			+ "  " + (player.IsDead() ? "dead" : "alive");
+			+ "  " + (player.IsDead() ? "dead" : "alive")
+			+ (UnityEngine.Object.FindObjectOfType<GamePadButtonsThing>() != null ? "  pad hints" : "");
+	}
+	
+	/// <summary>
+	/// Whether a car on row z covers the middle of column x.
+	/// </summary>
+	static bool Drives(int x, int z) {
+		foreach (Car car in UnityEngine.Object.FindObjectsOfType<Car>()) {
+			Vector3 p = car.transform.position;
+			BoxCollider box = car.collider as BoxCollider;
+			if (Mathf.RoundToInt(p.z) == z && box != null && Mathf.Abs(x - p.x) <= box.size.x / 2f) {
+				return true;
+			}
+		}
+		return false;
 	}
 	
 	/// <summary>
