@@ -63,11 +63,13 @@ public class EnemyTests
 	}
 
 	// The player takes the weapon pickup put on it and fires it with an attached pad's button.
-	static void HoldAndFire(int weapon) {
-		PrefabFactory.Instance.CreateWeaponPickup(weapon).transform.position = MainPlayer.Instance.transform.position;
+	static GameObject HoldAndFire(int weapon) {
+		GameObject pickup = PrefabFactory.Instance.CreateWeaponPickup(weapon);
+		pickup.transform.position = MainPlayer.Instance.transform.position;
 		InputDevice pad = new InputDevice();
 		InputManager.Attach(pad);
 		pad.Button(0).SetValue(1f);
+		return pickup;
 	}
 
 	[Fact]
@@ -180,8 +182,11 @@ public class EnemyTests
 			Gunner zombie = Gunner.Create(Row(2), 5);
 			zombie.MakeTutorialEnemy();
 			Gibs head = zombie.headTransform.GetComponent<Gibs>();
-			HoldAndFire(weapon);
+			MeleeWeapon beam = HoldAndFire(weapon).GetComponent<MeleeWeapon>();
 			Assert.True(RunUntil(2f, () => zombie == null));
+			// the held beam shows and sounds while it fires
+			Assert.True(Find<PlayerWeaponModel>().effectParticles[0].IsPlaying());
+			Assert.True(beam.attackingAudioSource.isPlaying && beam.attackingAudioSource.volume > 0f);
 			Assert.Equal(weapon == 4, head.GetComponent<Melter>().IsMelting());
 			Assert.Equal(weapon == 6, Find<ZombieShockEffect>() != null);
 		}

@@ -129,13 +129,17 @@ public static partial class Scene
 	}
 	
 	/// <summary>The laser and the lightning gun sweep their reach as the chainsaw does, so their kills
-	/// melt or shock; each attack burns a round.</summary>
+	/// melt or shock; each attack burns a round. The held model's beam runs at its muzzle while the
+	/// trigger is held, with an attacking sound as the chainsaw's.</summary>
 	static GameObject Beam(string name, WeaponType type, DestructionEffect effect, int damage, float period, float ammo) {
 		MeleeWeapon beam = WeaponPickup<MeleeWeapon>(name, type, damage, period, ammo, 10f);
 		beam.destructionEffect = effect;
 		beam.radius = 0.1f;
 		beam.stoppingPower = 1f;
 		beam.attackBurnRate = 1f;
+		PlayerWeaponModel model = ((GameObject)beam.playerWeaponObject).GetComponent<PlayerWeaponModel>();
+		model.effectParticles = new ParticleFix[] { EffectParticles(model.muzzleTransform.gameObject, "Beam", false) };
+		beam.attackingAudioSource = LoopAudio(beam.gameObject, name + "Attack");
 		return beam.gameObject;
 	}
 	
@@ -145,17 +149,17 @@ public static partial class Scene
 		saw.stoppingPower = 0.2f;
 		saw.idleBurnRate = 0.5f;
 		saw.attackBurnRate = 0.25f;
-		saw.idleAudioSource = SawAudio(saw.gameObject, "Idle");
-		saw.attackingAudioSource = SawAudio(saw.gameObject, "Attack");
+		saw.idleAudioSource = LoopAudio(saw.gameObject, "ChainsawIdle");
+		saw.attackingAudioSource = LoopAudio(saw.gameObject, "ChainsawAttack");
 		saw.attackingAudioSource.pitch = 1.5f;
 		return saw.gameObject;
 	}
 	
-	static AudioSource SawAudio(GameObject saw, string name) {
-		AudioSource source = Child(saw, name + "Audio").AddComponent<AudioSource>();
+	static AudioSource LoopAudio(GameObject weapon, string clip) {
+		AudioSource source = Child(weapon, clip + "Audio").AddComponent<AudioSource>();
 		source.playOnAwake = false;
 		source.loop = true;
-		source.clip = Clip("Chainsaw" + name);
+		source.clip = Clip(clip);
 		return source;
 	}
 	
