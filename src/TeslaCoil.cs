@@ -69,7 +69,7 @@ public class TeslaCoil : MonoBehaviour
     		// height.
     		Vector3 space = new Vector3(Mathf.Round(emitter.position.x + Random.Range(-range, range)), transform.position.y, Mathf.Round(emitter.position.z + Random.Range(-range, range)));
             // A target within one unit of the coil produces no arc this round, and the loop
-            // restarts.
+            // restarts on the next frame.
             if ((space - transform.position).magnitude > 1) // must not arc to self
             {
         		// The first round may fire at once (0 to maxPeriod), which staggers the concurrent
@@ -110,6 +110,10 @@ public class TeslaCoil : MonoBehaviour
                     }
                 }
 			}
+            else
+            {
+                yield return null;
+            }
 			StartCoroutine(ArcLoop(false));
 		}
 	}

@@ -57,6 +57,15 @@ public class EffectTests
 		Assert.False(shock.damage.activeSelf);
 	}
 	
+	[Fact]
+	public void ATeslaCoilWhoseTargetsAllFallOnItselfWaitsAFrameATryAndNeverArcs() {
+		Harness.Load(3);
+		TeslaCoil.Create(0.25f, 0f, 0.1f, 3).transform.position += new Vector3(4f, 0f, 40f);
+		Harness.Run(1f);
+		Assert.Null(Object.FindObjectOfType<GlowEffect>());
+		Assert.Null(Object.FindObjectOfType<LightningEffect>());
+	}
+	
 	// Job 2
 	[Fact]
 	public void GasStationValveBurstsFlameAlongTheRowAwayFromThePumps() {
