@@ -294,9 +294,9 @@ public class Character : MonoBehaviour
 
 		shieldOscParam += t * shieldOscSpeed;
 
-		if(shieldOscParam > 360.0f)
+		if(shieldOscParam > 2 * Mathf.PI)
 		{
-			shieldOscParam -= 360.0f;
+			shieldOscParam -= 2 * Mathf.PI;
 		}
 
 		foreach(TrailRenderer tr in shieldTrails)

@@ -521,6 +521,10 @@ public class GameData : MonoBehaviour {
 			starkKills = PlayerPrefs.GetInt("starkKills");
 		}
 		
+		if(PlayerPrefs.HasKey("superKills")){
+			superKills = PlayerPrefs.GetInt("superKills");
+		}
+		
 		if(!PlayerPrefs.HasKey("userID")){
 			
 			// A new id exists only in memory until the next Save writes it.
@@ -583,6 +587,7 @@ public class GameData : MonoBehaviour {
 		PlayerPrefs.SetInt("thorKills", thorKills);
 		PlayerPrefs.SetInt("hulkKills", hulkKills);
 		PlayerPrefs.SetInt("starkKills", starkKills);
+		PlayerPrefs.SetInt("superKills", superKills);
 		PlayerPrefs.SetString("userID", userID);
 		PlayerPrefs.SetInt("xpLevel", xpLevel);
 		PlayerPrefs.SetInt("newCharacterAvailable", newCharacterAvailable);

@@ -238,13 +238,14 @@ public class GameServiceManager : MonoBehaviour {
 		// friends are listed.
 		ClearScores();
 		
+		GooglePlayManager.instance.removeEventListener("score_request_received", refreshScores);
+		
 		if (!IsConnected() || UMLeaderboard == null) {
 			refreshingScores = false;
 			Debug.Log("GSM: refreshScores: UNLOCK");
 			return;
 		}
 		
-		GooglePlayManager.instance.removeEventListener("score_request_received", refreshScores);
 		
 		Debug.Log("GSM: refreshScores: GetLeaderBoard");
 		GPLeaderBoard leaderboard = GooglePlayManager.instance.GetLeaderBoard(UMLeaderboard.AndroidId);

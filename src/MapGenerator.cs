@@ -632,7 +632,7 @@ public class MapGenerator : MonoBehaviour
 
                 // Reached from the clearing that opens a non-tutorial run.
                 default:
-                    switch (UnityEngine.Random.Range(0, 4)) {
+                    switch (UnityEngine.Random.Range(0, 5)) {
                         case 0:
                             return WoodsZone();
                         case 1:

@@ -43,7 +43,7 @@ public class TutorialGUI : MonoBehaviour
 
         if ( sideToSide )
         {
-            sideToSideParam = ( sideToSideParam + Time.deltaTime * sideToSideSpeed ) % 360;
+            sideToSideParam = ( sideToSideParam + Time.deltaTime * sideToSideSpeed ) % ( 2 * Mathf.PI );
             // Subtracting .5 from Sin puts the offset between -1.5 and +0.5 times sideToSideDist.
             transform.position = basePos + Vector3.right * ( Mathf.Sin( sideToSideParam ) - .5f ) * sideToSideDist;
         }

@@ -125,10 +125,11 @@ public class Water : Liquid
         }
 
         lastSpeed = w.speed;
-        // A forced flip has already reset the count and changed direction, so it is not
-        // incremented in that case.
+        // A change of direction, forced or not, starts the count again.
         if ( lastDir == w.direction )
             numSameDir++;
+        else
+            numSameDir = 0;
 
         lastDir = w.direction;
 

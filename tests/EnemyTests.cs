@@ -112,7 +112,7 @@ public class EnemyTests
 
 	[Fact]
 	public void AGrenadeThrownFromFarLandsOnTheRowAndBlowsUpThere() {
-		StartRun(3);
+		StartRun(1);
 		Grenadier.Create(Row(5), FreeNear(Row(5), 5));
 		Assert.True(RunUntil(3f, () => Find<Grenade>() != null));
 		Assert.True(RunUntil(3f, () => Find<PlayerHarmingExplosion>() != null));

@@ -237,7 +237,7 @@ public class LevelTests
 	
 	[Fact]
 	public void APickupsColumnIsFreedWhenItIsTakenOrGone() {
-		MainPlayer player = StartRun(9);
+		MainPlayer player = StartRun(1);
 		Graveyard.PickMausoleumPosition();
 		Slice row = Graveyard.CreateMausoleum(2, All());
 		Slice other = Graveyard.CreateMausoleum(3, All());
