@@ -128,6 +128,22 @@ public class LevelTests
 	}
 	
 	[Fact]
+	public void ASwingsRowsFountainGoesWithTheRow() {
+		Harness.Load(4);
+		int fountains = 0;
+		// each park tosses for its fountain
+		for (int i = 0; i < 8; i++) {
+			Park.SetObstacles();
+			Park swings = Park.CreateSwings(100 + i, All());
+			fountains += Array.FindAll(swings.GetComponentsInChildren<Obstacle>(), o => o.name.StartsWith("Fountain")).Length;
+			UnityEngine.Object.Destroy(swings.gameObject);
+		}
+		Host.Step(frame);
+		Assert.True(fountains > 0);
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Obstacle>(), o => o.name.StartsWith("Fountain"));
+	}
+	
+	[Fact]
 	public void ARowsPathStartsFromOneColumnOfTheLastAndSpreadsOnlyThroughWalkableColumns() {
 		Harness.Load(5);
 		for (int i = 0; i < 5; i++) {
