@@ -246,7 +246,6 @@ public class GameServiceManager : MonoBehaviour {
 			return;
 		}
 		
-		
 		Debug.Log("GSM: refreshScores: GetLeaderBoard");
 		GPLeaderBoard leaderboard = GooglePlayManager.instance.GetLeaderBoard(UMLeaderboard.AndroidId);
 		if (leaderboard != null) {
