@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Hazards, effects and sound (issue 6), each made by the game's own code in the loaded scene.</summary>
+/// <summary>Hazards, effects and sound, each made by the game's own code in the loaded scene.</summary>
 public class EffectTests
 {
 	const float frame = 1f / 60f;
@@ -31,7 +31,6 @@ public class EffectTests
 		Host.Step(frame);
 	}
 	
-	// Job 1
 	[Fact]
 	public void TeslaCoilArcsToATileWithALineAndAShortShock() {
 		Harness.Load(3);
@@ -66,7 +65,6 @@ public class EffectTests
 		Assert.Null(Object.FindObjectOfType<LightningEffect>());
 	}
 	
-	// Job 2
 	[Fact]
 	public void GasStationValveBurstsFlameAlongTheRowAwayFromThePumps() {
 		Harness.Load(5);
@@ -87,7 +85,6 @@ public class EffectTests
 		Assert.NotNull(Await(() => valve.GetComponentInChildren<PlayerDamagingCollider>(), valve.period));
 	}
 	
-	// Job 3
 	[Fact]
 	public void BurningBarrelsRollAcrossTheRowAndLeavePastTheRoad() {
 		Harness.Load(2);
@@ -106,7 +103,6 @@ public class EffectTests
 		Assert.True(emitter.GetComponentsInChildren<RollingBarrel>().Length >= 1);
 	}
 	
-	// Job 4
 	[Fact]
 	public void CampLaserBeamSpansTheGapAndHarmsOnlyWhileOn() {
 		Harness.Load(4);
@@ -131,7 +127,6 @@ public class EffectTests
 		Assert.False(slave.glow.enabled);
 	}
 	
-	// Job 5: traffic
 	[Fact]
 	public void RoadCarsHonkCrossAndLeave() {
 		Harness.Load(6);
@@ -143,7 +138,6 @@ public class EffectTests
 		Assert.True(car == null);
 	}
 	
-	// Job 5: explosions and cop cars
 	[Fact]
 	public void ExplosionBlowsACopCarIntoTireGibs() {
 		Harness.Load(7);
@@ -176,7 +170,6 @@ public class EffectTests
 		Assert.All(tires, t => Assert.True(t == null));
 	}
 	
-	// Job 5: poles; job 6: ObstacleShaker
 	[Fact]
 	public void PoleShocksOnItsCycleAndShakesWhatItTouches() {
 		Harness.Load(8);
@@ -237,7 +230,6 @@ public class EffectTests
 		Assert.True(((GameObject)Object.Instantiate(PrefabFactory.Instance.burningCarPrefabs[0])).GetComponentInChildren<ParticleFix>().IsPlaying());
 	}
 	
-	// Job 6
 	[Fact]
 	public void ShockedZombieFlickersThenBothPartsGo() {
 		Harness.Load(9);
@@ -255,7 +247,6 @@ public class EffectTests
 		Assert.True(zse == null);
 	}
 	
-	// Job 7
 	[Fact]
 	public void SoundsPlayTheirTypesClipAtTheVolumeUnlessSoundIsOff() {
 		Harness.Load(1);

@@ -2,7 +2,7 @@ using InControl;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The enemies (issue 4) in the scene: hunting, hits, the monsters, the turret, score and tutorial zombies.</summary>
+/// <summary>The enemies in the scene: hunting, hits, the monsters, the turret, score and tutorial zombies.</summary>
 public class EnemyTests
 {
 	const float frame = 1f / 60f;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level (issue 3) in the scene: starting a run, keeping the board ahead, every row factory, and the rules they rest on.</summary>
+/// <summary>The level in the scene: starting a run, keeping the board ahead, every row factory, and the rules they rest on.</summary>
 public class LevelTests
 {
 	const float frame = 1f / 60f;

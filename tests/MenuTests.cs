@@ -5,7 +5,7 @@ using UnityEngine.Cloud.Analytics;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 8: menus, input, tutorial prompts and characters, in the scene.</summary>
+/// <summary>Menus, input, tutorial prompts and characters, in the scene.</summary>
 public class MenuTests
 {
 	const float frame = 1f / 60f;
@@ -20,7 +20,6 @@ public class MenuTests
 		return sm.audio.played.FindAll(c => c == sm.clips[(int)SoundType.BOOP]).Count;
 	}
 	
-	// Job 1
 	[Fact]
 	public void CountDownCountsThreeBoopsAndUnpauses() {
 		Load();
@@ -60,7 +59,6 @@ public class MenuTests
 		return ((GameObject)Object.Instantiate(prefab)).GetComponent<T>();
 	}
 	
-	// Job 2
 	[Fact]
 	public void MenuItemsHighlightFlashAndScroll() {
 		Load();
@@ -107,7 +105,6 @@ public class MenuTests
 		Assert.True(scroll == null);
 	}
 	
-	// Job 3
 	[Fact]
 	public void GamePadHintsShowOnFirstInputAndCloseAfterGrace() {
 		Load();
@@ -153,7 +150,6 @@ public class MenuTests
 		Assert.False(panel.activeSelf);
 	}
 	
-	// Job 4
 	[Fact]
 	public void TutorialTriggerShowsItsPromptAndHidesTheOthers() {
 		Load();
@@ -198,7 +194,6 @@ public class MenuTests
 		Assert.Equal(Color.white, Scene.tutorialController.shootUpFlasher.img.color);
 	}
 	
-	// Job 5
 	[Fact]
 	public void CharacterHopsSoundsShowsAndDies() {
 		Load();
@@ -253,7 +248,6 @@ public class MenuTests
 		Assert.NotNull(Character.LoadCharacter(43, Vector3.zero, Quaternion.identity).hopAnimation);
 	}
 	
-	// Job 6
 	[Fact]
 	public void ScalerSoundEventsCubeAndAnalytics() {
 		Load();

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The player (issue 5) in the scene: health and death, harm, pickups and weapons.</summary>
+/// <summary>The player in the scene: health and death, harm, pickups and weapons.</summary>
 public class PlayerTests
 {
 	// A running game with no enemies about, so only what a test brings hurts the player.
@@ -58,7 +58,6 @@ public class PlayerTests
 		}
 	}
 	
-	// Job 1
 	[Fact]
 	public void DamageTakesHeartsAndTheLastEndsTheRunWithItsScore() {
 		MainPlayer p = Load();
@@ -89,7 +88,6 @@ public class PlayerTests
 		Assert.False(p.Hop(Vector3.forward));
 	}
 	
-	// Job 2
 	[Fact]
 	public void HarmHurtsAsItsPartSaysAndAShieldKeepsItOff() {
 		MainPlayer p = Load();
@@ -129,7 +127,6 @@ public class PlayerTests
 		Assert.True(body.enabled);
 	}
 	
-	// Job 3
 	[Fact]
 	public void CoinsCountAndTimedPickupsRunTheirBarsOut() {
 		MainPlayer p = Load();
@@ -172,7 +169,6 @@ public class PlayerTests
 		Assert.False(magnet.IsEnabled());
 	}
 	
-	// Job 4
 	[Fact]
 	public void AGunFiresOncePerPeriodWithItsDamageUntilEmptyAndIsThrown() {
 		MainPlayer p = Load();
@@ -201,7 +197,6 @@ public class PlayerTests
 		Assert.False(bar.gameObject.activeSelf);
 	}
 	
-	// Faults the jobs rest on.
 	[Fact]
 	public void AHitLeavesTheDamageWindowAndDeadlyGroundKillsThroughAShield() {
 		MainPlayer p = Load();

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 7: saves, progress and online scores. GameData keeps its progress in statics loaded
+/// Saves, progress and online scores. GameData keeps its progress in statics loaded
 /// once per process, so these tests work from the values they find, and the save is read back
 /// by running the start as a second process.
 /// </summary>
@@ -35,7 +35,6 @@ public class SaveTests
 		return values;
 	}
 	
-	// Job 1
 	[Fact]
 	public void ProgressSavedByOneProcessIsReadBackByTheNext() {
 		string file = Path.Combine(Path.GetTempPath(), "hopper-save-test-" + Guid.NewGuid() + ".txt");
@@ -70,7 +69,6 @@ public class SaveTests
 		File.Delete(file);
 	}
 	
-	// Job 2
 	[Fact]
 	public void SubmitScoreKeepsANewBestSavesAndPostsIt() {
 		Load();
@@ -95,7 +93,6 @@ public class SaveTests
 		GameData.AddXP(GameData.GetXPRemaining() - GameData.GetXPNeeded());
 	}
 	
-	// Job 3
 	[Fact]
 	public void XPLevelsUnlockCharactersAndShowInTheHUD() {
 		Load();
@@ -141,7 +138,6 @@ public class SaveTests
 		ZeroXP();
 	}
 	
-	// Job 4
 	[Fact]
 	public void WeaponTrophyReadsOneExactlyAtItsGoal() {
 		Load();
@@ -168,7 +164,6 @@ public class SaveTests
 		Assert.False(GameData.IsDoneCollectingWeaponTrophy(UpgradeItemType.MAGNET));
 	}
 	
-	// Job 5
 	[Fact]
 	public void KillGoalsUnlockAchievementsPendingUntilSignIn() {
 		Load();
@@ -199,7 +194,6 @@ public class SaveTests
 		Assert.Equal(100, PlayerPrefs.GetInt("badgerKills"));
 	}
 	
-	// Job 6
 	[Fact]
 	public void SignInIsRememberedAndFetchesFriendsScores() {
 		Load();
