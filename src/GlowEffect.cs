@@ -4,7 +4,7 @@ public class GlowEffect : MonoBehaviour {
 	
 	public static GlowEffect Create(Vector3 position, float time){
 
-		GameObject glow = (GameObject)PrefabFactory.Instance.CreateGlowEffect();
+		GameObject glow = PrefabFactory.Instance.CreateGlowEffect();
 		GlowEffect glowEffect = glow.GetComponent<GlowEffect>();
 		glowEffect.transform.position = position;	
 		

@@ -24,7 +24,7 @@ public class Grenade : Gibs {
 
 	public static Grenade Create(Vector3 position, Quaternion rotation){
 
-		GameObject grenade = (GameObject)PrefabFactory.Instance.CreateGrenade();
+		GameObject grenade = PrefabFactory.Instance.CreateGrenade();
 		Grenade newGrenade = grenade.GetComponent<Grenade>();
 		newGrenade.transform.position = position;	
 		newGrenade.transform.rotation = rotation;	

@@ -24,7 +24,7 @@ public class GroundShockEffect : MonoBehaviour {
 	
 	public static GroundShockEffect Create(Vector3 position, float time){
 
-		GameObject ob = (GameObject)PrefabFactory.Instance.CreateGroundShockEffect();
+		GameObject ob = PrefabFactory.Instance.CreateGroundShockEffect();
 		GroundShockEffect gse = ob.GetComponent<GroundShockEffect>();
 		gse.transform.position = position;	
 		gse.ttl = time;

@@ -153,7 +153,7 @@ public class Pickup : MonoBehaviour {
 			transform.parent = player.transform;
 		}
 		
-		if ((bool)audio) {
+		if (audio) {
 			audio.Play();
 		}
 	}

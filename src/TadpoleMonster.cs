@@ -45,7 +45,7 @@ public class TadpoleMonster : MonoBehaviour
 		TadpoleMonster tp = obj.GetComponent<TadpoleMonster>();
 		// Keeps the prefab's x position. y is raised by the slice's surface height and z is offset
 		// by the slice index.
-		tp.transform.position += new Vector3(0.0f, slice.SurfaceHeight(), (float)slice.Index());
+		tp.transform.position += new Vector3(0.0f, slice.SurfaceHeight(), slice.Index());
 		tp.slice = slice;
 
 		return tp;

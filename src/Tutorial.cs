@@ -38,7 +38,7 @@ public class Tutorial : Slice
 
         tutorial.index = index;
         // Rows are one unit deep, so the row index is also its z offset.
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
         // This must run before the overrides below, or the copied state would replace them.
         tutorial.SetTraversability( previousTraversability );
@@ -63,7 +63,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         // Rows before -1 get no guided column and only random interior. From row -1 on, column 5
@@ -102,7 +102,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         // Fences columns 0 to 2.
@@ -136,7 +136,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
 
         tutorial.Color();
 
@@ -159,7 +159,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         tutorial.createFenceObstacle( centerPathX+1, (int)ObstacleOrientation.RANDOM, 0 );
@@ -188,7 +188,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         tutorial.createSpecialObstacle( centerPathX+1, (int)ObstacleOrientation.LEFT, 0, false, false );
@@ -225,7 +225,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         for ( int i = firstPathX-1; i <= firstPathX; i++ )
@@ -253,7 +253,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
 
         tutorial.Color();
 
@@ -285,7 +285,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
 
@@ -322,7 +322,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         tutorial.createFenceObstacle( firstPathX+1, (int)ObstacleOrientation.BACK, 1 );
@@ -363,7 +363,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         tutorial.createFenceObstacle( firstPathX+1, (int)ObstacleOrientation.BACK, 1 );
@@ -411,7 +411,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         tutorial.createFenceObstacle( firstPathX+1, (int)ObstacleOrientation.RANDOM, 0 );
@@ -448,7 +448,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         tutorial.createFenceObstacle( firstPathX-1, (int)ObstacleOrientation.BACK, 1 );
@@ -471,7 +471,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
 
         tutorial.createFenceObstacle( firstPathX-1, (int)ObstacleOrientation.BACK, 1 );
@@ -501,7 +501,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
         tutorial.SetTraversability( previousTraversability );
         tutorial.makeInterior( 2, false, false );
@@ -521,7 +521,7 @@ public class Tutorial : Slice
         GameObject go = PrefabFactory.Instance.CreateSlice( (int)SliceType.Tutorial );
         Tutorial tutorial = go.GetComponent<Tutorial>();
         tutorial.index = index;
-        tutorial.transform.position += Vector3.forward * (float)index;
+        tutorial.transform.position += Vector3.forward * index;
         tutorial.Color();
         tutorial.SetTraversability( previousTraversability );
         tutorial.AddZombie( Random.Range( 0, tutorial.walkability.Length ) );

@@ -15,7 +15,7 @@ public class TutorialTrigger : MonoBehaviour
             return;
 
         // Relies on Hop being the first enum value and Count the last.
-        for ( TutorialTriggerType tt = TutorialTriggerType.Hop; (int)tt < (int)TutorialTriggerType.Count; tt++ )
+        for ( TutorialTriggerType tt = TutorialTriggerType.Hop; tt < TutorialTriggerType.Count; tt++ )
         {
             if ( tt == triggerType && triggerType != TutorialTriggerType.Clear )
             {

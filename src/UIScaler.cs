@@ -10,7 +10,7 @@ public class UIScaler : MonoBehaviour
 	{
 		// For example, 1080 px at 300 dpi is 3.6 inches. If dpi reports 0, the float division
 		// gives infinity and the element is scaled.
-		float inchWidth = (float)Screen.width / (float)Screen.dpi;
+		float inchWidth = (float)Screen.width / Screen.dpi;
 
 		RectTransform t = GetComponent<RectTransform> ();
 		if (inchWidth > largeScreenWidthInInches && t != null)

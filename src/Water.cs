@@ -86,7 +86,7 @@ public class Water : Liquid
             }
         }
 
-        w.transform.position += Vector3.forward * (float)index;
+        w.transform.position += Vector3.forward * index;
 
 
         // The first open column in the flow direction is closed and every column after it is

@@ -18,7 +18,7 @@ public class Woods : Slice
         Woods woods = go.GetComponent<Woods>();
 
         woods.index = index;
-        woods.transform.position += Vector3.forward * (float)index;
+        woods.transform.position += Vector3.forward * index;
         woods.Color();
         woods.SetTraversability( previousTraversability );
 
@@ -64,7 +64,7 @@ public class Woods : Slice
         Woods woods = go.GetComponent<Woods>();
 
         woods.index = index;
-        woods.transform.position += Vector3.forward * (float)index;
+        woods.transform.position += Vector3.forward * index;
         woods.Color();
         woods.SetTraversability( previousTraversability );
 

@@ -56,7 +56,7 @@ public class MenuTests
 		bf.normalColor = Color.white;
 		bf.flashingColor = Color.red;
 		bf.period = 0.5f;
-		return ((GameObject)Object.Instantiate(prefab)).GetComponent<T>();
+		return Object.Instantiate(prefab).GetComponent<T>();
 	}
 	
 	[Fact]

@@ -100,7 +100,7 @@ public class PlayerTests
 		
 		GameObject blast = ((GameObject)PrefabFactory.Instance.grenadePrefab).GetComponent<Grenade>().explosionEffect;
 		int direct = blast.GetComponent<PlayerHarmingExplosion>().directDamage;
-		AtPlayer<Transform>((GameObject)Object.Instantiate(blast), Vector3.up * 0.5f);
+		AtPlayer<Transform>(Object.Instantiate(blast), Vector3.up * 0.5f);
 		Harness.Run(0.1f);
 		Assert.Equal(3 - direct, GameData.playerHealth);
 		Assert.True(p.transform.position.y > 0.2f, "thrown up by the blast's force");
