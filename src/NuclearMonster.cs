@@ -27,16 +27,16 @@ public class NuclearMonster : Enemy
 	public static NuclearMonster Create(Slice slice, int x)
 	{
 		GameObject go = PrefabFactory.Instance.CreateNuclearMonster();
-		NuclearMonster psi = go.GetComponent<NuclearMonster> ();
-		psi.transform.position = new Vector3 (x, slice.SurfaceHeight (), slice.Index ());
-		psi.groundPosition = psi.transform.position;
-		psi.groundTarget = psi.groundPosition;
-		psi.slice = slice;
-		psi.targetSlice = slice;
-		slice.AddEnemy (psi);
+		NuclearMonster monster = go.GetComponent<NuclearMonster> ();
+		monster.transform.position = new Vector3 (x, slice.SurfaceHeight (), slice.Index ());
+		monster.groundPosition = monster.transform.position;
+		monster.groundTarget = monster.groundPosition;
+		monster.slice = slice;
+		monster.targetSlice = slice;
+		slice.AddEnemy (monster);
 		slice.Claim (x);
-		psi.curClaim = x;
-		return psi;
+		monster.curClaim = x;
+		return monster;
 	}
 	
 	protected override void Start()

@@ -10,9 +10,9 @@ public class ObstacleShaker : MonoBehaviour
 	void OnTriggerEnter(Collider other)
     {
 		
-        Shocker xDire = other.gameObject.GetComponent<Shocker>();
+        Shocker shocker = other.gameObject.GetComponent<Shocker>();
 		
-		if(xDire != null && shakeAnimation != null) {			
+		if(shocker != null && shakeAnimation != null) {			
 			shakeAnimation.Play();
 		}
 		

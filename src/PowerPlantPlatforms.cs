@@ -17,34 +17,34 @@ public class PowerPlantPlatforms : Liquid
 	public static Slice CreatePlatform (int index, bool[] previousTraversability)
 	{
 		GameObject go = PrefabFactory.Instance.CreateSlice(26);
-		PowerPlantPlatforms mushroomPlatforms = go.GetComponent <PowerPlantPlatforms>();
+		PowerPlantPlatforms powerPlantPlatforms = go.GetComponent <PowerPlantPlatforms>();
 		
-		mushroomPlatforms.index = index;
-		mushroomPlatforms.transform.position += Vector3.forward * index;
+		powerPlantPlatforms.index = index;
+		powerPlantPlatforms.transform.position += Vector3.forward * index;
 		
 		// Set walkability
-		for(int i = 0; i < mushroomPlatforms.walkability.Length; i++){
-			mushroomPlatforms.walkability[i] = true;
-			mushroomPlatforms.death[i] = true;
+		for(int i = 0; i < powerPlantPlatforms.walkability.Length; i++){
+			powerPlantPlatforms.walkability[i] = true;
+			powerPlantPlatforms.death[i] = true;
 		}
 		
-		mushroomPlatforms.makeFencing (FencingType.Interior, true, null, true, true);
-		mushroomPlatforms.Color();
+		powerPlantPlatforms.makeFencing (FencingType.Interior, true, null, true, true);
+		powerPlantPlatforms.Color();
 		
-		mushroomPlatforms.makeExterior (true, false, true, false);
-		mushroomPlatforms.ComputeTraversability ();
+		powerPlantPlatforms.makeExterior (true, false, true, false);
+		powerPlantPlatforms.ComputeTraversability ();
 		
-		GameObject platformGO = mushroomPlatforms.createSpecialObstacle (0, 1, 0, false, true);
+		GameObject platformGO = powerPlantPlatforms.createSpecialObstacle (0, 1, 0, false, true);
 		ToxicPlatform platform = platformGO.GetComponent <ToxicPlatform>();
 		
 		Floater f = platform.GetFloater ();
 		
-		mushroomPlatforms.floaters = new List<Floater>();
+		powerPlantPlatforms.floaters = new List<Floater>();
 		if(f != null){
-			mushroomPlatforms.floaters.Add (f);
+			powerPlantPlatforms.floaters.Add (f);
 		}
 		
-		return mushroomPlatforms;
+		return powerPlantPlatforms;
 	}
 	
 	public static Slice CreateWalkways (int index, bool[] previousTraversability, bool noPlatform = false)
@@ -65,23 +65,23 @@ public class PowerPlantPlatforms : Liquid
 		}
 		
 		GameObject go = PrefabFactory.Instance.CreateSlice(26);
-		PowerPlantPlatforms mushroomPlatforms = go.GetComponent <PowerPlantPlatforms>();
+		PowerPlantPlatforms powerPlantPlatforms = go.GetComponent <PowerPlantPlatforms>();
 		
 		if(PowerPlant.walkways.Count == 0){
 			// Random.Range's int maximum is exclusive, so this is always 2 walkways.
 			int numWalkways = Random.Range(2, 3);
 			for(int i = 0; i < numWalkways; i++){
-				int xForWalkway = Random.Range(1, mushroomPlatforms.walkability.Length - 1);
+				int xForWalkway = Random.Range(1, powerPlantPlatforms.walkability.Length - 1);
 				
 				// Each walkway gets a length of 3 to 5 (Range(3, 6)).
 				PowerPlant.walkways.Add (new Walkway(xForWalkway, Random.Range (3, 6)));
 			}
 		}
 		
-		mushroomPlatforms.index = index;
-		mushroomPlatforms.transform.position += Vector3.forward * index;
+		powerPlantPlatforms.index = index;
+		powerPlantPlatforms.transform.position += Vector3.forward * index;
 		
-		bool[] traversabilitiesToAdd = new bool[mushroomPlatforms.walkability.Length];
+		bool[] traversabilitiesToAdd = new bool[powerPlantPlatforms.walkability.Length];
 		for(int i = 0; i < traversabilitiesToAdd.Length; i++){
 			traversabilitiesToAdd[i] = false;	
 		}
@@ -99,7 +99,7 @@ public class PowerPlantPlatforms : Liquid
 				walkwaysToRemove.Add (walkway);
 				
 				
-				int xForWalkway = Random.Range(2, mushroomPlatforms.walkability.Length - 2);
+				int xForWalkway = Random.Range(2, powerPlantPlatforms.walkability.Length - 2);
 				walkwaysToAdd.Add (new Walkway(xForWalkway, Random.Range(3, 6)));
 				
 				int startingX = walkway.index <= xForWalkway ? walkway.index : xForWalkway;
@@ -122,32 +122,32 @@ public class PowerPlantPlatforms : Liquid
 		}
 		
 		// Set walkability to true before we make platforms, or if we're a walkway, also add a platform
-		for (int i = 0; i < mushroomPlatforms.walkability.Length; i++) {
+		for (int i = 0; i < powerPlantPlatforms.walkability.Length; i++) {
 			if(traversabilitiesToAdd[i] == true){
-				mushroomPlatforms.createSpecialObstacle (i, 0, 0, false, true);
-				mushroomPlatforms.SetWalkability (i, true);
-				mushroomPlatforms.traversability[i] = true;
+				powerPlantPlatforms.createSpecialObstacle (i, 0, 0, false, true);
+				powerPlantPlatforms.SetWalkability (i, true);
+				powerPlantPlatforms.traversability[i] = true;
 			} else {
-				mushroomPlatforms.SetWalkability (i, true);
-				mushroomPlatforms.traversability[i] = false;
+				powerPlantPlatforms.SetWalkability (i, true);
+				powerPlantPlatforms.traversability[i] = false;
 				
-				mushroomPlatforms.death[i] = true;
+				powerPlantPlatforms.death[i] = true;
 			}
 		}
 		
-		mushroomPlatforms.makeFencing (FencingType.Interior, true, null, true, true);
-		mushroomPlatforms.Color();
+		powerPlantPlatforms.makeFencing (FencingType.Interior, true, null, true, true);
+		powerPlantPlatforms.Color();
 		
-		mushroomPlatforms.makeExterior (true, true, true, false);
-		mushroomPlatforms.ComputeTraversability ();
+		powerPlantPlatforms.makeExterior (true, true, true, false);
+		powerPlantPlatforms.ComputeTraversability ();
 
 		if(Random.Range (0, 5) == 0){
-			TadpoleMonster.Create (mushroomPlatforms);
+			TadpoleMonster.Create (powerPlantPlatforms);
 		}
 		
-		mushroomPlatforms.floaters = new List<Floater>();
+		powerPlantPlatforms.floaters = new List<Floater>();
 		
-		return mushroomPlatforms;
+		return powerPlantPlatforms;
 	}
 	
 	/// <summary>

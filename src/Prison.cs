@@ -43,8 +43,8 @@ public class Prison : Slice
 
             // When Width() equals minWidth, the range is (min, min) and returns min.
             int w = Random.Range(minWidth, Mathf.Min(maxWidth, Width()));
-            int set = Width() - w;
-            for(; set > 0; set--)
+            int excess = Width() - w;
+            for(; excess > 0; excess--)
             {
                 if (Random.Range(0, 2) == 0)
                     start++;

@@ -8,12 +8,12 @@ public class RegularCar : Car {
 	/// slice index on z.
 	/// </summary>
 	public static Car Create(Slice slice, float speed) {
-		GameObject copCarGO = PrefabFactory.Instance.CreateRegularVehicle_Random();
-		RegularCar copCar = copCarGO.GetComponent<RegularCar>();
-		copCar.speed = speed;
-		copCar.transform.position += Vector3.up * slice.SurfaceHeight();
-		copCar.transform.position += Vector3.forward * slice.Index();
-		return copCar;
+		GameObject regularCarGO = PrefabFactory.Instance.CreateRegularVehicle_Random();
+		RegularCar regularCar = regularCarGO.GetComponent<RegularCar>();
+		regularCar.speed = speed;
+		regularCar.transform.position += Vector3.up * slice.SurfaceHeight();
+		regularCar.transform.position += Vector3.forward * slice.Index();
+		return regularCar;
 	}
 
 	protected override void Start() {

@@ -4,13 +4,13 @@ public class RollingBarrel : MonoBehaviour {
 
 	public float radius;
 	
-	private float c;
+	private float circumference;
 	private float speed;
 	// Use this for initialization
 	void Awake () {
 		// Circumference, used to turn travel distance into spin. Radius must be set before Awake
 		// and must not be zero.
-		c = 2 * Mathf.PI * radius;
+		circumference = 2 * Mathf.PI * radius;
 	}
 	
 	public void SetSpeed(float speed) {
@@ -38,6 +38,6 @@ public class RollingBarrel : MonoBehaviour {
 	}
 	
 	float RollDistToAngle(float rollDist) {
-		return rollDist / c * 360f;
+		return rollDist / circumference * 360f;
 	}
 }

@@ -82,12 +82,12 @@ public class TadpoleMonster : MonoBehaviour
 
 		if (player != null && slice != null)
 		{
-			int playerXInd = slice.GetRandomDeathIndex ();
+			int deathIndex = slice.GetRandomDeathIndex ();
 
 			// An index of -1 skips this attack, but the cooldown has already been reset.
-			if (playerXInd != -1)
+			if (deathIndex != -1)
 			{
-				transform.position = new Vector3(playerXInd, transform.position.y, transform.position.z);
+				transform.position = new Vector3(deathIndex, transform.position.y, transform.position.z);
 				// Forward points away from the player. Spit negates it, so the projectile flies
 				// toward the player.
 				transform.forward = new Vector3(transform.position.x - player.transform.position.x, 0.0f, transform.position.z - player.transform.position.z).normalized;
