@@ -318,8 +318,6 @@ public class Character : MonoBehaviour
 		}		
 
 		GameObject asset = GameObject.Instantiate(Resources.Load(characterPaths[ind]), position, rotation) as GameObject;
-		Character c = asset.GetComponent<Character>();
-		
-		return c;
+		return asset.GetComponent<Character>();
 	}
 }

@@ -611,8 +611,7 @@ public class MapGenerator : MonoBehaviour
                     return WoodsZone();
 
                 case ZoneType.Tesla:
-                    int tutorialOrTown = UnityEngine.Random.Range(0, 2);
-                    if (tutorialOrTown == 0) {
+                    if (UnityEngine.Random.Range(0, 2) == 0) {
                         return TownZone();
                     }
                     return WoodsZone();

@@ -165,8 +165,6 @@ public class NuclearMonster : Enemy
 	/// </summary>
 	void Grab()
 	{
-		Vector3 direction = transform.forward;
-		
 		isAttacking = false;
 		
 		// Cast the line in a suitable direction, filtered only against pickups

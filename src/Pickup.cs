@@ -67,15 +67,13 @@ public class Pickup : MonoBehaviour {
 	
 	public static Pickup CreatePistol () {
 		GameObject o = PrefabFactory.Instance.CreateWeaponPickup (1);
-		Pickup p = o.GetComponent<Pickup>();
-		return p;
+		return o.GetComponent<Pickup>();
 	}
 	
 	public static Pickup CreatePistolOrShotgun () {
 		// Even chance of weapon pickup 1 or 3.
 		GameObject o = PrefabFactory.Instance.CreateWeaponPickup (Random.Range(0, 2)  == 0 ? 1 : 3);
-		Pickup p = o.GetComponent<Pickup>();
-		return p;
+		return o.GetComponent<Pickup>();
 	}
 	
 	public static Pickup CreateRPG () {
@@ -89,14 +87,12 @@ public class Pickup : MonoBehaviour {
 	
 	public static Pickup CreateWeapon () {
 		GameObject o = PrefabFactory.Instance.CreateWeaponPickup_Random ();
-		Pickup p = o.GetComponent<Pickup>();
-		return p;
+		return o.GetComponent<Pickup>();
 	}
 	
 	public static Pickup CreateCoin () {
 		GameObject o = PrefabFactory.Instance.CreatePickup (0);
-		Pickup p = o.GetComponent<Pickup>();
-		return p;
+		return o.GetComponent<Pickup>();
 	}
 
 	public static Pickup CreateRandom () {
@@ -106,8 +102,7 @@ public class Pickup : MonoBehaviour {
 			return CreateWeapon();
 		case 1:
 			GameObject o = PrefabFactory.Instance.CreatePickup_Random_NoCoin ();
-			Pickup p = o.GetComponent<Pickup>();
-			return p;
+			return o.GetComponent<Pickup>();
 		default:
 			return CreateCoin();
 		}

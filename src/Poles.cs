@@ -120,8 +120,7 @@ public class Poles : Slice {
 		} else {
 			// In the middle a coin toss picks which side to try first; if neither side is free it
 			// stands up.
-			int r = UnityEngine.Random.Range(0, 2);
-			if (r == 0) {
+			if (UnityEngine.Random.Range(0, 2) == 0) {
 				if (walkability[ind-1] && walkability[ind-2] && !traversability[ind-1] && !traversability[ind-2]) {
 					o = PrefabFactory.Instance.CreatePole(2);
 					walkability[ind-1] = false;

@@ -149,8 +149,7 @@ public class Road : Slice {
 		// Length-2. That keeps index+1 in range for the car's second blocked cell.
 		int randomWalkabilityIndex = Random.Range(0, walkability.Length - 1);
 		GameObject car = PrefabFactory.Instance.CreateBurningCar_Random();
-		Transform t = car.transform;
-		t.position += new Vector3(
+		car.transform.position += new Vector3(
 			randomWalkabilityIndex + ((direction == RoadDirection.Right)?0:1),
 			SurfaceHeight(),
 			index);
@@ -164,8 +163,6 @@ public class Road : Slice {
 	private void Init() {
 		timeSinceLastCar = 0f;
 		timeUntilNextCar = Random.Range (minPeriod, maxPeriod);
-		
-		Renderer[] renderers = GetComponentsInChildren<Renderer>();
 		
 		
 		// Lines depend on the previous road created. A non-adjacent road gets blank, the same

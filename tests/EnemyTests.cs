@@ -298,7 +298,7 @@ public class EnemyTests
 	public void AScoreRowGetsAGunnerTaggedWithTheScoreWhosePiecesLastTwiceAsLong() {
 		StartRun(9);
 		GameServiceManager.Instance.PostTopScore(13);
-		Slice woods = Woods.CreateWoods(13, new bool[10]);
+		Woods.CreateWoods(13, new bool[10]);
 		ZombieScoreTag tag = Find<ZombieScoreTag>();
 		Assert.Equal("13", tag.scoreTextMesh.text);
 		Assert.Equal("Me", tag.nameTextMesh.text);

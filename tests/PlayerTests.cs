@@ -225,7 +225,7 @@ public class PlayerTests
 	
 	[Fact]
 	public void BarsCloseRanksWhenOneLeaves() {
-		MainPlayer p = Load();
+		Load();
 		PowerupsGUI gui = Object.FindObjectOfType<PowerupsGUI>();
 		AtPlayer<Pickup>(PrefabFactory.Instance.CreatePickup(1), Vector3.zero);
 		Harness.Run(0.5f);
