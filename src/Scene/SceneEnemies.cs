@@ -9,6 +9,7 @@ using UnityEngine;
 public static partial class Scene
 {
 	const int enemyLayer = 9;
+	// Layer of everything that blocks a throw or a spit.
 	const int obstructionLayer = 10;
 
 	static partial void BuildEnemyPrefabs(PrefabFactory pf) {

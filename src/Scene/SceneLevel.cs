@@ -9,8 +9,6 @@ using UnityEngine;
 /// </summary>
 public static partial class Scene
 {
-	// Layer of everything that blocks a throw or a spit.
-	const int levelObstructionLayer = 10;
 	// Layer of the rows' floors, which the player's projectiles pass and no cast looks for.
 	const int groundLayer = 12;
 	
@@ -266,7 +264,7 @@ public static partial class Scene
 	/// </summary>
 	static GameObject LevelObstacle(string name, Piercing piercing) {
 		GameObject go = Prefab(name);
-		go.layer = levelObstructionLayer;
+		go.layer = obstructionLayer;
 		Box(go, new Vector3(0f, 0.5f, 0f), new Vector3(0.9f, 1f, 0.9f), false);
 		go.AddComponent<Obstacle>().piercing = piercing;
 		return go;
