@@ -165,7 +165,7 @@ public class Camp : Slice
 	{
 		// Before index 50 a turret needs at least 3 turret-free slices since the last one,
 		// afterwards 1; even then it is a coin flip.
-		if(spacesSinceTurret >= (index < 50 ? 3 : 1) && Random.Range(0,2) == 0)
+		if(spacesSinceTurret >= (index < 50 ? 3 : minSpacesSinceTurret) && Random.Range(0,2) == 0)
 		{
 			return CreateInteriorTurret(index, previousTraversability);
 		}
@@ -181,7 +181,7 @@ public class Camp : Slice
 
 		camp.makeFencing(FencingType.Interior, false);
 		
-		camp.makeInterior(Random.Range(0, 2));
+		camp.makeInterior(Random.Range(minObstacles, maxObstacles + 1));
 		camp.makeExterior(false);
 		
 		camp.Populate(0, 1, false, -1);

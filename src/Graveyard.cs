@@ -129,9 +129,9 @@ public class Graveyard : Slice {
 		// The extra obstacle goes on the side away from the mausoleum so the blocking spreads
 		// across the row.
 		if (mausoleumPosition < 5) {
-			graveyardTile.createObstacle(Random.Range(5, 10), 0, 0, -1);
+			graveyardTile.createObstacle(Random.Range(5, 10), 0, 0, GoalType.NONE);
 		} else {
-			graveyardTile.createObstacle(Random.Range(0, 5), 0, 0, -1);
+			graveyardTile.createObstacle(Random.Range(0, 5), 0, 0, GoalType.NONE);
 		}
 		
 		graveyardTile.makeExterior(false, true, true, false);
@@ -169,9 +169,9 @@ public class Graveyard : Slice {
 		graveyardTile.walkability[mausoleumPosition + 2] = false;
 		
 		if (mausoleumPosition < 5) {
-			graveyardTile.createObstacle(Random.Range(5, 10), 0, 0, -1);
+			graveyardTile.createObstacle(Random.Range(5, 10), 0, 0, GoalType.NONE);
 		} else {
-			graveyardTile.createObstacle(Random.Range(0, 5), 0, 0, -1);
+			graveyardTile.createObstacle(Random.Range(0, 5), 0, 0, GoalType.NONE);
 		}
 		
 		graveyardTile.makeExterior(false, true, true, false);

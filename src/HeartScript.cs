@@ -7,7 +7,7 @@ public class HeartScript : MonoBehaviour {
 	public GameObject heart3;
 	public GameObject heart4;
 	
-	private int lastHealth = 4;
+	private int lastHealth = MainPlayer.maxHealth;
 	
 	public Animation bloodAnim;
 	
@@ -48,7 +48,7 @@ public class HeartScript : MonoBehaviour {
 		}
 		
 		// Blood plays on any change that ends at 1 to 3. It stays off at 0 and at full health.
-		if (lastHealth != health && health > 0 && health < 4) {
+		if (lastHealth != health && health > 0 && health < MainPlayer.maxHealth) {
 			bloodAnim.Play ();
 		}
 		

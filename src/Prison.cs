@@ -258,7 +258,7 @@ public class Prison : Slice
         {
             if (ok[i])
             {
-                pps.createObstacle(i, 1, 0, -1); //opening
+                pps.createObstacle(i, 1, 0, GoalType.NONE); //opening
                 ok[i] = false;
                 break;
             }
@@ -319,7 +319,7 @@ public class Prison : Slice
         {
             if (ok[i])
             {
-                pps.createObstacle(i, -1, 0, -1); //opening
+                pps.createObstacle(i, -1, 0, GoalType.NONE); //opening
                 ok[i] = false;
                 break;
             }

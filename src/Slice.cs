@@ -216,7 +216,7 @@ public class Slice : MonoBehaviour
 	}
 	
 	protected void createObstacle(int x) {
-		createObstacle(x, -1, 0, -1);
+		createObstacle(x, -1, 0, GoalType.NONE);
 	}
 	
 	/// <summary>

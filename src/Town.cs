@@ -389,7 +389,7 @@ public class Town : Slice
 			building.transform.position += new Vector3(9, slice.SurfaceHeight(), index);
 			building.transform.parent = slice.transform;
 			
-			slice.walkability[9] = false;
+			slice.walkability[(int)TownTile.GasStationRight] = false;
 			
             // Flames appear only on slices without stored scores.
             if (topScores.Count == 0)
@@ -419,7 +419,7 @@ public class Town : Slice
 			pumps.transform.position += new Vector3(0, slice.SurfaceHeight(), index);
 			pumps.transform.parent = slice.transform;
 			
-			slice.walkability[0] = false;
+			slice.walkability[(int)TownTile.GasStationLeft] = false;
 			
             if (topScores.Count == 0)
             {

@@ -341,7 +341,7 @@ public class Tutorial : Slice
         
 
         for ( int i = 2; i >= 0; i-- )
-            tutorial.createObstacle( i, (int)ObstacleOrientation.BACK, 0, -1 );
+            tutorial.createObstacle( i, (int)ObstacleOrientation.BACK, 0, GoalType.NONE );
 
 
         GameObject trigger = Instantiate( tutorial.triggers[ (int)TutorialTriggerType.TurnRight ] ) as GameObject;
@@ -387,7 +387,7 @@ public class Tutorial : Slice
         // Opened so the zombie's column counts as walkable.
         tutorial.traversability[2] = true;
 
-        tutorial.createObstacle( 1, (int)ObstacleOrientation.BACK, 0, -1 );
+        tutorial.createObstacle( 1, (int)ObstacleOrientation.BACK, 0, GoalType.NONE );
 
 
         GameObject trigger2 = Instantiate( tutorial.triggers[ (int)TutorialTriggerType.ShootLeft ] ) as GameObject;

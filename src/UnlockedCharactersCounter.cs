@@ -14,7 +14,7 @@ public class UnlockedCharactersCounter : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		// Shows "unlocked/11", rebuilt every frame. The total of 11 is fixed here.
-		text.text = string.Empty + GameData.GetNumCharactersUnlocked() + "/" + 11;
+		// Shows "unlocked/11", rebuilt every frame. The total is the number of characters.
+		text.text = string.Empty + GameData.GetNumCharactersUnlocked() + "/" + (int)CharacterType.COUNT;
 	}
 }
