@@ -39,8 +39,6 @@ namespace UnityEngine
 		// True while the clip given to Play runs: until its end (at pitch 1, its length), forever if looping.
 		public bool isPlaying { get { return playing && !paused; } }
 
-		// Seconds into the current clip.
-
 		// A disabled source, or one on an inactive object, plays nothing.
 		bool CanPlay()
 		{
